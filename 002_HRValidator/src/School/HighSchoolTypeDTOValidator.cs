@@ -1,0 +1,20 @@
+using FluentValidation;
+using HR.Validator.Common;
+using Netsis.HR.DTO.School;
+using Netsis.HR.Lib.Common;
+using Netsis.HR.Lib.School;
+
+
+namespace HR.Validator.School
+{
+    public class HighSchoolTypeDTOValidator : AbstractValidator<HighSchoolTypeDTO>
+    {
+        public HighSchoolTypeDTOValidator()
+        {
+            // Only a name over 100 characters fails; null or empty passes.
+            RuleFor(x => x.Name).Length(0, 100);
+        }
+
+
+    }
+}
