@@ -1,7 +1,6 @@
 using FluentValidation;
 using HR.Validator.Common;
 using Netsis.HR.DTO.Common;
-using Netsis.HR.Lib.Common;
 namespace HR.Validator.Common
 {
     public class ForeignLanguageLevelDTOValidator : AbstractValidator<ForeignLanguageLevelDTO>

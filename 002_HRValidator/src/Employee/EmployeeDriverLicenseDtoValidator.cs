@@ -1,10 +1,6 @@
 using FluentValidation;
 using HR.Validator.Common;
 using Netsis.HR.DTO.Employee;
-using Netsis.HR.DTO.Security;
-using Netsis.HR.Lib.Common;
-using Netsis.HR.Lib.Employee;
-using Netsis.HR.Lib.Security;
 using System;
 
 namespace HR.Validator.Employee

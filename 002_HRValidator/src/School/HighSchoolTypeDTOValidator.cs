@@ -1,8 +1,6 @@
 using FluentValidation;
 using HR.Validator.Common;
 using Netsis.HR.DTO.School;
-using Netsis.HR.Lib.Common;
-using Netsis.HR.Lib.School;
 
 
 namespace HR.Validator.School
