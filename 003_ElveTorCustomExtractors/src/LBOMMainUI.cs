@@ -750,7 +750,7 @@ namespace ElveTor.CustomExtractors
                     case 5:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 4;
+                            tmpBilesen.OlcuBrSw = 5;
                             tmpBilesen.Miktar = tmpBilesen.BirimHacim * tmpBilesen.Adet;
                             tmpBilesen.MiktarSw = tmpBilesen.Miktar;
                         }
@@ -764,7 +764,7 @@ namespace ElveTor.CustomExtractors
                     case 6:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 3;
+                            tmpBilesen.OlcuBrSw = 6;
                             // The factor is 1000000; with BirimYuzeyAlani 0.5 and Adet 2, Miktar
                             // becomes 1000000.
                             tmpBilesen.Miktar = tmpBilesen.BirimYuzeyAlani * tmpBilesen.Adet * 1000000;
@@ -780,7 +780,7 @@ namespace ElveTor.CustomExtractors
                     case 7:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 4;
+                            tmpBilesen.OlcuBrSw = 7;
                             tmpBilesen.Miktar = tmpBilesen.BirimYuzeyAlani * tmpBilesen.Adet * 10000;
                             tmpBilesen.MiktarSw = tmpBilesen.Miktar;
                         }
@@ -794,7 +794,7 @@ namespace ElveTor.CustomExtractors
                     case 8:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 4;
+                            tmpBilesen.OlcuBrSw = 8;
                             tmpBilesen.Miktar = tmpBilesen.BirimYuzeyAlani * tmpBilesen.Adet;
                             tmpBilesen.MiktarSw = tmpBilesen.Miktar;
                         }

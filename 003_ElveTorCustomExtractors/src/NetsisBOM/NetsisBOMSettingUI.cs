@@ -12,6 +12,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using NetOpenX.Rest.Client;
 using NetOpenX.Rest.Client.Model;
+using NetOpenX.Rest.Model.Enums;
 
 
 namespace ElveTor.CustomExtractors.NetsisBOM
@@ -142,7 +143,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                 string pNetsisUser = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMNetsisUserName", "NETSIS");
                 string pNetsisPass = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMNetsisUserPassword", "");
                 // Any stored value other than "MSSQL" maps to Oracle.
-                JNVTTipi pDbType = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBType", "MSSQL") == "MSSQL" ? JNVTTipi.vtMssql2000 : JNVTTipi.vtOracle;
+                JTVTTipi pDbType = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBType", "MSSQL") == "MSSQL" ? JTVTTipi.vtMSSQL : JTVTTipi.vtOracle;
                 string pDbName = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBName", "");
                 string pDbUserPass = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBUserPassword", "");
                 string pDbUserName = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBUserName", "");
@@ -568,7 +569,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
 
                 if (bool.Parse(pvalue))
                 {
-                    if (!CustomPropertyMatchSettingOptionList.Any(x => x.Name == "NBOMXMalzemeKodu"))
+                    if (!CustomPropertyMatchSettingOptionList.Any(x => x.Name == "NBOMMalzemeKodu"))
                     {
                         ILBOMSettingOption lSo = LBOMUtils.AddSettingOption(fSettingOptionList, LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatch"), "NBOMMalzemeKodu", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchMalzemeKodu"), "", TValueType.vtString);
                         lSo.SettingOptionType = TSettingOptionType.sotCustomPropertyMatch;

@@ -430,7 +430,7 @@ namespace BaseAlgorithm
                     return pOprmi.Job.Product.Code4;
 
                 case 5:
-                    return pOprmi.Job.Product.Code1;
+                    return pOprmi.Job.Product.Code5;
 
                 // An index outside 1 to 5 gives an empty string, so such items compare equal on
                 // this criterion.

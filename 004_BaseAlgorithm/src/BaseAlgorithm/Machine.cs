@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ScheduleDataModel;
 using DMInputParser;
-using Dorlevel.Schedule;
 
 
 namespace BaseAlgorithm

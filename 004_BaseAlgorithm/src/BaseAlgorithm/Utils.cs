@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using ScheduleDataModel;
-using Netsis.Schedule;
 
 namespace BaseAlgorithm
 {
@@ -876,7 +875,7 @@ namespace BaseAlgorithm
                             }
 
                             StartDate = avaEndTime;
-                            AddNewScheduleInfo(JobOperation, Machine.Code, ProdResourceSetNo, availableTime.StartTime, availableTime.EndTime, 0, TScheduleInfoType.sitSetupTime);
+                            AddNewScheduleInfo(JobOperation, Machine.Code, ProdResourceSetNo, avaStartTime, avaEndTime, 0, TScheduleInfoType.sitSetupTime);
                        }
                         else
                             break;
@@ -909,7 +908,7 @@ namespace BaseAlgorithm
 
                             // The record's quantity is proportional to the time used. Example: 30
                             // min of a 2 h run for 40 units gives 40 × 0.25 = 10.
-                            AddNewScheduleInfo(JobOperation, Machine.Code, ProdResourceSetNo, availableTime.StartTime, availableTime.EndTime, JobOperation.OperationQuantity * (avaEndTime - avaStartTime).TotalMilliseconds / QuantityAsMilliSeconds2, TScheduleInfoType.sitSchedule);
+                            AddNewScheduleInfo(JobOperation, Machine.Code, ProdResourceSetNo, avaStartTime, avaEndTime, JobOperation.OperationQuantity * (avaEndTime - avaStartTime).TotalMilliseconds / QuantityAsMilliSeconds2, TScheduleInfoType.sitSchedule);
                         }
                         else
                             break;

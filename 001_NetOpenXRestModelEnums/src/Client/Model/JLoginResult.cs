@@ -1,0 +1,12 @@
+namespace NetOpenX.Rest.Client.Model
+{
+    /// <summary>
+    /// Body of a successful token call.
+    /// </summary>
+    public class JLoginResult
+    {
+        public string access_token { get; set; }
+        public string token_type { get; set; }
+        public int expires_in { get; set; }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using ElveTor.Utils;
+using ElveTor.Models;
+using NetOpenX.Rest.Client;
+using NetOpenX.Rest.Client.Model;
+using NetOpenX.Rest.Model.Enums;
+using SolidWorks.Interop.sldworks;
+
+namespace ElveTor.CustomExtractors.NetsisBOM
+{
+    /// <summary>
+    /// The REST variant: holds its settings screen and the main screen, and reaches the ERP through
+    /// the REST client handed over by a successful validation.
+    /// </summary>
+    public class NetsisBOMExtractorUI : LBOMBaseExtractorUI
+    {
+        private oAuth2 fRestClient;
+        private string fDBSchema = "dbo.";
+        private bool fEsnekYapVar = false;
+
+        public NetsisBOMExtractorUI(SldWorks pSolidWorksApplication)
+            : base(pSolidWorksApplication)
+        {
+            SetExtractorSettingUI(new NetsisBOMSettingUI(this));
+        }
+
+        /// <summary>
+        /// Prefix of the ERP's SQL functions: "dbo." on MSSQL, the database user and a dot on
+        /// Oracle.
+        /// </summary>
+        public string DBSchema
+        {
+            get { return fDBSchema; }
+        }
+
+        /// <summary>
+        /// Whether the company works with configuration codes (STOKPARAM.ESNEK_YAPVAR = 'E').
+        /// </summary>
+        public bool EsnekYapVar
+        {
+            get { return fEsnekYapVar; }
+        }
+
+        /// <summary>
+        /// Keeps the logged-in client and reads the values that depend on the connection.
+        /// </summary>
+        public void RefreshRest(oAuth2 pRestClient)
+        {
+            try
+            {
+                LBOMLogHelper.WriteLog("Rest bağlantı bilgileri güncelleniyor", false);
+
+                fRestClient = pRestClient;
+
+                JLogin lSession = pRestClient.Session;
+                if ((lSession != null) && (lSession.DbType == JTVTTipi.vtOracle))
+                    fDBSchema = lSession.DbUser + ".";
+                else
+                    fDBSchema = "dbo.";
+
+                List<JObject> lParamList = ExecuteQuery("SELECT ESNEK_YAPVAR FROM STOKPARAM", true);
+                fEsnekYapVar = (lParamList.Count > 0) && (lParamList[0].GetValue("ESNEK_YAPVAR")?.ToString() == "E");
+            }
+            catch (Exception E)
+            {
+                LBOMLogHelper.WriteLog("Rest bağlantı bilgilerinin güncellenmesi sırasında hata:", E.Message, false);
+                throw (new Exception("Rest bağlantı bilgilerinin güncellenmesi sırasında hata:" + Environment.NewLine + E.Message));
+            }
+            finally
+            {
+                LBOMLogHelper.WriteLog("Rest bağlantı bilgileri güncellendi", false);
+            }
+        }
+
+        /// <summary>
+        /// Runs the SQL in the company database and returns its rows keyed by column name. On
+        /// failure it returns null, or throws when pHataFirlat is true.
+        /// </summary>
+        public List<JObject> ExecuteQuery(string pSql, bool pHataFirlat)
+        {
+            try
+            {
+                LBOMLogHelper.WriteLog("Sorgu çalıştırılıyor: " + pSql, false);
+
+                if (fRestClient == null)
+                    throw (new Exception("Netsis bağlantısı kurulmamış"));
+
+                return fRestClient.Query(pSql).Children<JObject>().ToList();
+            }
+            catch (Exception E)
+            {
+                LBOMLogHelper.WriteLog("Sorgu çalıştırılması sırasında hata:", E.Message, false);
+                if (pHataFirlat)
+                    throw (new Exception("Sorgu çalıştırılması sırasında hata:" + Environment.NewLine + E.Message));
+                return null;
+            }
+            finally
+            {
+                LBOMLogHelper.WriteLog("Sorgu çalıştırıldı", false);
+            }
+        }
+
+        /// <summary>
+        /// Saves the product's recipe through the REST recipe call. Quantities are in the ERP unit
+        /// the component has chosen (OlcuBrNet 0..2 is unit 1..3).
+        /// </summary>
+        protected override void ReceteKaydet(LBONSemiComponent pMamul, List<LBONSemiComponent> pBilesenler)
+        {
+            try
+            {
+                LBOMLogHelper.WriteLog(pMamul.StokKodu + " stok kodunun reçetesi kaydediliyor", false);
+
+                if (fRestClient == null)
+                    throw (new Exception("Netsis bağlantısı kurulmamış"));
+
+                JRecete lRecete = new JRecete();
+                lRecete.MamulKodu = pMamul.StokKodu;
+                lRecete.MamulYapKod = pMamul.YapKod;
+
+                int lSira = 0;
+                foreach (LBONSemiComponent lBilesen in pBilesenler)
+                {
+                    lSira++;
+                    JReceteKalem lKalem = new JReceteKalem();
+                    lKalem.Sira = lSira;
+                    lKalem.HamKodu = lBilesen.StokKodu;
+                    lKalem.HamYapKod = lBilesen.YapKod;
+                    lKalem.Miktar = lBilesen.Miktar;
+                    lKalem.OlcuBr = lBilesen.OlcuBrNet + 1;
+                    lKalem.Aciklama = lBilesen.BilesenAciklamasi;
+                    lRecete.Kalemler.Add(lKalem);
+                }
+
+                fRestClient.SaveRecipe(lRecete);
+            }
+            catch (Exception E)
+            {
+                LBOMLogHelper.WriteLog(pMamul.StokKodu + " stok kodunun reçetesi kaydedilmesi sırasında hata:", E.Message, false);
+                throw (new Exception(pMamul.StokKodu + " stok kodunun reçetesi kaydedilmesi sırasında hata:" + Environment.NewLine + E.Message));
+            }
+            finally
+            {
+                LBOMLogHelper.WriteLog(pMamul.StokKodu + " stok kodunun reçetesi kaydedildi", false);
+            }
+        }
+    }
+}

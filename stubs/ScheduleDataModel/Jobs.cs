@@ -1,0 +1,253 @@
+// Stand-in for the scheduling host's jobs: work orders with their operations, prerequisites,
+// candidate supplier jobs and the records of material one job takes from another.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ScheduleDataModel
+{
+    public class PlantJob : IJob
+    {
+        public IProduct Product { get; set; }
+        public IProductionOrder ProductionOrder { get; set; }
+        public IOperationList OperationList { get; set; } = new OperationList();
+        public IPreRequirementList PreRequirementList { get; set; } = new PreRequirementList();
+        public IUsedCandidateJobList UsedCandidateJobList { get; set; } = new UsedCandidateJobList();
+        public IConsumingJobList ConsumingJobList { get; set; } = new ConsumingJobList();
+        /// <summary>Planned run time in hours, which the run-time sorts use.</summary>
+        public double RunTime;
+
+        /// <summary>A job is scheduled when all of its operations are.</summary>
+        public bool IsScheduled
+        {
+            get { return ((OperationList)OperationList).Items.Count > 0 && ((OperationList)OperationList).Items.All(x => x.IsScheduled); }
+        }
+
+        /// <summary>Adds the operation as the job's next one (JobIndex counts from 1).</summary>
+        public PlantOperation AddOperation(PlantOperation pOperation)
+        {
+            OperationList list = (OperationList)OperationList;
+            pOperation.Job = this;
+            pOperation.JobIndex = list.Items.Count + 1;
+            list.Add(pOperation);
+            return pOperation;
+        }
+    }
+
+    public class JobList : ItemList<IJob>, IJobList
+    {
+        public int JobCount { get { return Items.Count; } }
+        public IJob GetJob(int index) { return Get(index); }
+
+        /// <summary>Delivery date, run time, or run time per priority point, each ascending.</summary>
+        public void Sort(TJobSortCriteria criteria)
+        {
+            List<IJob> sorted;
+            switch (criteria)
+            {
+                case TJobSortCriteria.jscRuntime:
+                    sorted = Items.OrderBy(x => ((PlantJob)x).RunTime).ToList();
+                    break;
+                case TJobSortCriteria.jscWeightedRunTime:
+                    sorted = Items.OrderBy(x => ((PlantJob)x).RunTime / Math.Max(1, x.ProductionOrder.Priority)).ToList();
+                    break;
+                default:
+                    sorted = Items.OrderBy(x => x.ProductionOrder.DeliveryDate).ToList();
+                    break;
+            }
+            Items.Clear();
+            Items.AddRange(sorted);
+        }
+    }
+
+    public class PlantOperation : IOperation
+    {
+        public string Code { get; set; }
+        public int JobIndex { get; set; }
+        public double OperationQuantity { get; set; }
+        public bool IsScheduled { get; set; }
+        public double UakUsableQuantityAsCandidate { get; set; }
+        public IJobScheduleInfoList ScheduleInfoList { get; set; } = new JobScheduleInfoList();
+        public IMachineList MachineList { get; set; } = new MachineList();
+        public IProdResourceSetList ProdResourceSetList { get; set; } = new ProdResourceSetList();
+        public IUsedCandidateOperationList UsedCandidateOperationList { get; set; } = new UsedCandidateOperationList();
+        public IConsumingOperationList ConsumingOperationList { get; set; } = new ConsumingOperationList();
+        public PlantJob Job;
+        /// <summary>Setup time in seconds per machine code.</summary>
+        public readonly Dictionary<string, double> SetupSeconds = new Dictionary<string, double>();
+
+        private IEnumerable<IJobScheduleInfo> Records { get { return ((JobScheduleInfoList)ScheduleInfoList).Items; } }
+
+        /// <summary>The end of the last saved record, or DateTime.MinValue without records.</summary>
+        public DateTime CompletionTime
+        {
+            get { return Records.Any() ? Records.Max(x => x.EndDate) : DateTime.MinValue; }
+        }
+
+        public IJob GetJob() { return Job; }
+
+        public IOperation GetPrevOperation()
+        {
+            return Job == null ? null : ((OperationList)Job.OperationList).Items.FirstOrDefault(x => x.JobIndex == JobIndex - 1);
+        }
+
+        public IScheduledMachineCodeList GetScheduledMachineCodeList()
+        {
+            ScheduledMachineCodeList list = new ScheduledMachineCodeList();
+            foreach (string code in Records.Select(x => x.MachineCode).Distinct())
+                list.Add(code);
+            return list;
+        }
+
+        public IJobScheduleInfoList GetMachineBasedScheduleInfoList(string machineCode)
+        {
+            JobScheduleInfoList list = new JobScheduleInfoList();
+            foreach (IJobScheduleInfo info in Records.Where(x => x.MachineCode == machineCode))
+                list.Add(info);
+            return list;
+        }
+
+        public ISetupTimeParams NewSetupTimeParams(string machineCode, DateTime availableTime)
+        {
+            return new SetupTimeParams(this, machineCode, availableTime);
+        }
+
+        public ISetupTimeParams NewSetupTimeParamsWithProdResource(string machineCode, DateTime availableTime, string prodResourceCode)
+        {
+            SetupTimeParams p = new SetupTimeParams(this, machineCode, availableTime);
+            p.AddProdResource(prodResourceCode);
+            return p;
+        }
+    }
+
+    public class OperationList : ItemList<IOperation>, IOperationList
+    {
+        public int OperationCount { get { return Items.Count; } }
+        public IOperation GetOperation(int index) { return Get(index); }
+    }
+
+    public class ScheduledMachineCodeList : ItemList<string>, IScheduledMachineCodeList
+    {
+        public int ScheduledMachineCodeCount { get { return Items.Count; } }
+        public string GetScheduledMachineCode(int index) { return Get(index); }
+    }
+
+    /// <summary>RequirementQuantity of Product, of which UnitPreRequirementQuantity makes one unit.</summary>
+    public class PreRequirement : IPreRequirement
+    {
+        public double RequirementQuantity { get; set; }
+        public double UnitPreRequirementQuantity { get; set; }
+        public double UsableMaxInventoryOnhandQuantity { get; set; }
+        public IProduct Product { get; set; }
+        public ICandidateJobList CandidateJobList { get; set; } = new CandidateJobList();
+    }
+
+    public class PreRequirementList : ItemList<IPreRequirement>, IPreRequirementList
+    {
+        public int PreRequirementCount { get { return Items.Count; } }
+        public IPreRequirement GetPreRequirement(int index) { return Get(index); }
+    }
+
+    public class PlantCandidateJob : ICandidateJob
+    {
+        public IJob Job { get; set; }
+        public double UsableQuantity { get; set; }
+    }
+
+    public class CandidateJobList : ItemList<ICandidateJob>, ICandidateJobList
+    {
+        public int CandidateJobCount { get { return Items.Count; } }
+        public ICandidateJob GetCandidateJob(int index) { return Get(index); }
+    }
+
+    /// <summary>
+    /// One take of material: kept on the taking side as used and on the supplying side as
+    /// consuming. MachineCode is the supplying (candidate) machine.
+    /// </summary>
+    public class MaterialUse : IUsedCandidateJob, IUsedCandidateOperation, IConsumingJob, IConsumingOperation
+    {
+        public string OrderNumber;
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate;
+        public double Quantitiy { get; set; }
+        public string MachineCode { get; set; }
+        public string ConsumerMachineCode;
+        public string CandidateOperationCode;
+        public string OperationCode;
+
+        public MaterialUse(string pOrderNumber, DateTime pStartDate, DateTime pEndDate, double pQuantity, string pCandidateMachineCode, string pMachineCode, string pCandidateOperationCode, string pOperationCode)
+        {
+            OrderNumber = pOrderNumber; StartDate = pStartDate; EndDate = pEndDate; Quantitiy = pQuantity;
+            MachineCode = pCandidateMachineCode; ConsumerMachineCode = pMachineCode;
+            CandidateOperationCode = pCandidateOperationCode; OperationCode = pOperationCode;
+        }
+    }
+
+    public class UsedCandidateJobList : ItemList<IUsedCandidateJob>, IUsedCandidateJobList
+    {
+        public int UsedCadidateJobCount { get { return Items.Count; } }
+        public IUsedCandidateJob GetUsedCandidateJob(int index) { return Get(index); }
+        public void AddUsedCandidateJob(string candidateOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
+        {
+            Add(new MaterialUse(candidateOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+        }
+    }
+
+    public class UsedCandidateOperationList : ItemList<IUsedCandidateOperation>, IUsedCandidateOperationList
+    {
+        public int UsedCandidateOperationCount { get { return Items.Count; } }
+        public IUsedCandidateOperation GetUsedCandidateOperation(int index) { return Get(index); }
+        public void AddUsedCandidateOperation(string candidateOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
+        {
+            Add(new MaterialUse(candidateOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+        }
+    }
+
+    public class ConsumingJobList : ItemList<IConsumingJob>, IConsumingJobList
+    {
+        public int ConsumingJobCount { get { return Items.Count; } }
+        public IConsumingJob GetConsumingJob(int index) { return Get(index); }
+        public void AddConsumingJob(string consumerOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
+        {
+            Add(new MaterialUse(consumerOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+        }
+    }
+
+    public class ConsumingOperationList : ItemList<IConsumingOperation>, IConsumingOperationList
+    {
+        public int ConsumingOperationCount { get { return Items.Count; } }
+        public IConsumingOperation GetConsumingOperation(int index) { return Get(index); }
+        public void AddConsumingOperation(string consumerOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
+        {
+            Add(new MaterialUse(consumerOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+        }
+    }
+
+    /// <summary>A purchase or transfer document that can supply material.</summary>
+    public class Document : IDocument, ICandidateDocument, IUsedCandidateDocument
+    {
+        public string DocumentType { get; set; }
+        public string DocNumber { get; set; }
+    }
+
+    public class CandidateDocumentList : ItemList<ICandidateDocument>, ICandidateDocumentList
+    {
+        public int CandidateDocumentCount { get { return Items.Count; } }
+        public ICandidateDocument GetCandidateDocument(int index) { return Get(index); }
+    }
+
+    public class UsedCandidateDocumentList : ItemList<IUsedCandidateDocument>, IUsedCandidateDocumentList
+    {
+        public int UsedCandidateDocumentCount { get { return Items.Count; } }
+        public IUsedCandidateDocument GetUsedCandidateDocument(int index) { return Get(index); }
+    }
+
+    /// <summary>An operation the planner edited by hand.</summary>
+    public class EditedOperation : IEditedOperation { }
+
+    public class EditedOperationList : ItemList<IEditedOperation>, IEditedOperationList
+    {
+        public int EditedOperationCount { get { return Items.Count; } }
+        public IEditedOperation GetEditedOperation(int index) { return Get(index); }
+    }
+}
