@@ -30,6 +30,8 @@ namespace ElveTorCustomExtractors.Tests
         private const BindingFlags Gizli = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly string fEskiBaglanti = Environment.GetEnvironmentVariable("ELVETOR_ERP_BAGLANTI");
         private readonly string fEskiSecim = Environment.GetEnvironmentVariable("NETOPENX_REHBER_SECIM");
+        private readonly string fEskiXdg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        private readonly string fAyarKlasoru = Path.Combine(Path.GetTempPath(), "elvetor-kopru-" + Guid.NewGuid().ToString("N"));
         private SldWorks fApp;
         private NetsisBOMExtractorUINetOpenX fExtractor;
 
@@ -38,6 +40,9 @@ namespace ElveTorCustomExtractors.Tests
             fApp?.UnloadAddIn();
             Environment.SetEnvironmentVariable("ELVETOR_ERP_BAGLANTI", fEskiBaglanti);
             Environment.SetEnvironmentVariable("NETOPENX_REHBER_SECIM", fEskiSecim);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", fEskiXdg);
+            if (Directory.Exists(fAyarKlasoru))
+                Directory.Delete(fAyarKlasoru, true);
         }
 
         private static LBOMMainUI Ana => LBOMMainUI.SingleInstance;
@@ -75,6 +80,8 @@ namespace ElveTorCustomExtractors.Tests
             fApp = new SldWorks();
             fApp.OpenDoc(Path.Combine(lDizin.FullName, "examples", "CadHostExample", "models", "Konveyor.SLDASM.json"));
             Environment.SetEnvironmentVariable("ELVETOR_ERP_BAGLANTI", "NetOpenX");
+            // The settings file goes to a folder of this test.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", fAyarKlasoru);
             Assert.True(fApp.LoadAddIn(new ElveTorBOMAddin()));
             fExtractor = fApp.ActiveTaskpaneView.Window.Controls.OfType<NetsisBOMExtractorUINetOpenX>().Single();
 

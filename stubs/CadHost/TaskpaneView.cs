@@ -34,9 +34,13 @@ namespace SolidWorks.Interop.sldworks
         {
             if (Window == null)
                 return false;
-            Window.Controls.Clear();
-            Window.Close();
-            Window.Dispose();
+            // A window the user closed is disposed already.
+            if (!Window.IsDisposed)
+            {
+                Window.Controls.Clear();
+                Window.Close();
+                Window.Dispose();
+            }
             Window = null;
             return true;
         }
