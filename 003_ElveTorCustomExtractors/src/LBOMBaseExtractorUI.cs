@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ElveTor.Interfaces;
 using ElveTor.Models;
 using ElveTor.Utils;
+using Newtonsoft.Json.Linq;
 using SolidWorks.Interop.sldworks;
 
 namespace ElveTor.CustomExtractors
@@ -20,6 +21,7 @@ namespace ElveTor.CustomExtractors
         private readonly SldWorks fSolidWorksApplication;
         private BaseBOMSettingUI fExtractorSettingUI;
         private readonly ProgressBar fProgressBar;
+        private bool fEsnekYapVar;
 
         protected LBOMBaseExtractorUI(SldWorks pSolidWorksApplication)
         {
@@ -40,6 +42,48 @@ namespace ElveTor.CustomExtractors
         public BaseBOMSettingUI ExtractorSettingUI
         {
             get { return fExtractorSettingUI; }
+        }
+
+        /// <summary>
+        /// Whether the company works with configuration codes (STOKPARAM.ESNEK_YAPVAR = 'E'); read
+        /// once connected.
+        /// </summary>
+        public bool EsnekYapVar
+        {
+            get { return fEsnekYapVar; }
+        }
+
+        /// <summary>
+        /// Runs the SQL in the company database and returns its rows keyed by column name. On
+        /// failure it returns null, or throws when pHataFirlat is true.
+        /// </summary>
+        public List<JObject> ExecuteQuery(string pSql, bool pHataFirlat)
+        {
+            try
+            {
+                LBOMLogHelper.WriteLog("Sorgu çalıştırılıyor: " + pSql, false);
+                return SorguCalistir(pSql).Children<JObject>().ToList();
+            }
+            catch (Exception ex)
+            {
+                LBOMLogHelper.WriteLog("Sorgu çalıştırılması sırasında hata:", ex.Message, false);
+                if (pHataFirlat)
+                    throw new Exception("Sorgu çalıştırılması sırasında hata:" + Environment.NewLine + ex.Message);
+                return null;
+            }
+            finally
+            {
+                LBOMLogHelper.WriteLog("Sorgu çalıştırıldı", false);
+            }
+        }
+
+        /// <summary>
+        /// Reads the values that depend on the connection; the variant calls it once connected.
+        /// </summary>
+        protected void EsnekYapVarOku()
+        {
+            List<JObject> lParam = ExecuteQuery("SELECT ESNEK_YAPVAR FROM STOKPARAM", true);
+            fEsnekYapVar = lParam.Count > 0 && LBOMUtils.GetStringValue(lParam[0].GetValue("ESNEK_YAPVAR")) == "E";
         }
 
         /// <summary>
@@ -164,5 +208,10 @@ namespace ElveTor.CustomExtractors
         /// OlcuBrNet: 0, 1, 2 = OLCU_BR1..3).
         /// </summary>
         protected abstract void ReceteKaydet(LBONSemiComponent pMamul, List<LBONSemiComponent> pBilesenler);
+   
+        /// <summary>
+        /// Runs the SQL through the variant's ERP connection and returns its rows.
+        /// </summary>
+        protected abstract JArray SorguCalistir(string pSql);
     }
 }

@@ -19,7 +19,6 @@ namespace ElveTor.CustomExtractors.NetsisBOM
     {
         private oAuth2 fRestClient;
         private string fDBSchema = "dbo.";
-        private bool fEsnekYapVar = false;
 
         public NetsisBOMExtractorUI(SldWorks pSolidWorksApplication)
             : base(pSolidWorksApplication)
@@ -34,14 +33,6 @@ namespace ElveTor.CustomExtractors.NetsisBOM
         public string DBSchema
         {
             get { return fDBSchema; }
-        }
-
-        /// <summary>
-        /// Whether the company works with configuration codes (STOKPARAM.ESNEK_YAPVAR = 'E').
-        /// </summary>
-        public bool EsnekYapVar
-        {
-            get { return fEsnekYapVar; }
         }
 
         /// <summary>
@@ -61,8 +52,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                 else
                     fDBSchema = "dbo.";
 
-                List<JObject> lParamList = ExecuteQuery("SELECT ESNEK_YAPVAR FROM STOKPARAM", true);
-                fEsnekYapVar = (lParamList.Count > 0) && (lParamList[0].GetValue("ESNEK_YAPVAR")?.ToString() == "E");
+                EsnekYapVarOku();
             }
             catch (Exception E)
             {
@@ -75,32 +65,11 @@ namespace ElveTor.CustomExtractors.NetsisBOM
             }
         }
 
-        /// <summary>
-        /// Runs the SQL in the company database and returns its rows keyed by column name. On
-        /// failure it returns null, or throws when pHataFirlat is true.
-        /// </summary>
-        public List<JObject> ExecuteQuery(string pSql, bool pHataFirlat)
+        protected override JArray SorguCalistir(string pSql)
         {
-            try
-            {
-                LBOMLogHelper.WriteLog("Sorgu çalıştırılıyor: " + pSql, false);
-
-                if (fRestClient == null)
-                    throw (new Exception("Netsis bağlantısı kurulmamış"));
-
-                return fRestClient.Query(pSql).Children<JObject>().ToList();
-            }
-            catch (Exception E)
-            {
-                LBOMLogHelper.WriteLog("Sorgu çalıştırılması sırasında hata:", E.Message, false);
-                if (pHataFirlat)
-                    throw (new Exception("Sorgu çalıştırılması sırasında hata:" + Environment.NewLine + E.Message));
-                return null;
-            }
-            finally
-            {
-                LBOMLogHelper.WriteLog("Sorgu çalıştırıldı", false);
-            }
+            if (fRestClient == null)
+                throw (new Exception("Netsis bağlantısı kurulmamış"));
+            return fRestClient.Query(pSql);
         }
 
         /// <summary>

@@ -22,7 +22,6 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
     public class NetsisBOMExtractorUINetOpenX : LBOMBaseExtractorUI
     {
         private static readonly object fKanalKilit = new object();
-        private bool fEsnekYapVar;
 
         public NetsisBOMExtractorUINetOpenX(SldWorks pApp) : base(pApp)
         {
@@ -54,15 +53,6 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         public IElveTorNetOpenXBridgeService Bridge { get; set; }
 
         /// <summary>
-        /// True when the company uses flexible configurations (STOKPARAM.ESNEK_YAPVAR = 'E');
-        /// read by RefreshNetOpenXBridge.
-        /// </summary>
-        public bool EsnekYapVar
-        {
-            get { return fEsnekYapVar; }
-        }
-
-        /// <summary>
         /// Reads what depends on the connection, once the bridge is connected.
         /// </summary>
         public void RefreshNetOpenXBridge()
@@ -70,8 +60,7 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
             try
             {
                 LBOMLogHelper.WriteLog("NetOpenX bağlantı bilgileri okunuyor", false);
-                List<JObject> lParam = ExecuteQuery("SELECT ESNEK_YAPVAR FROM STOKPARAM", true);
-                fEsnekYapVar = lParam.Count > 0 && LBOMUtils.GetStringValue(lParam[0].GetValue("ESNEK_YAPVAR")) == "E";
+                EsnekYapVarOku();
             }
             catch (Exception lEx)
             {
@@ -85,29 +74,13 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         }
 
         /// <summary>
-        /// Runs the query through the bridge; the rows are keyed by upper-case column names. On an
-        /// error, pHataFirlat true rethrows it, false logs it and returns null.
+        /// Runs the query through the bridge; the rows are keyed by upper-case column names.
         /// </summary>
-        public List<JObject> ExecuteQuery(string pSql, bool pHataFirlat)
+        protected override JArray SorguCalistir(string pSql)
         {
-            try
-            {
-                LBOMLogHelper.WriteLog("Sorgu çalıştırılıyor: " + pSql, false);
-                if (Bridge == null)
-                    throw new Exception("NetOpenX köprüsüne bağlanılmadı");
-                return JArray.Parse(Bridge.SorguCalistir(pSql)).Children<JObject>().ToList();
-            }
-            catch (Exception lEx)
-            {
-                LBOMLogHelper.WriteLog("Sorgu çalıştırılması sırasında hata:", lEx.Message, false);
-                if (pHataFirlat)
-                    throw new Exception("Sorgu çalıştırılması sırasında hata:" + Environment.NewLine + lEx.Message);
-                return null;
-            }
-            finally
-            {
-                LBOMLogHelper.WriteLog("Sorgu çalıştırıldı", false);
-            }
+            if (Bridge == null)
+                throw new Exception("NetOpenX köprüsüne bağlanılmadı");
+            return JArray.Parse(Bridge.SorguCalistir(pSql));
         }
 
         /// <summary>

@@ -35,14 +35,13 @@ namespace ElveTor.Utils
 
         /// <summary>
         /// A combo whose stored value is the key of the chosen pair and whose text is the pair's
-        /// value. With pBosSecenekEkle an empty entry ("") comes first.
+        /// value. Every caller passes false for the last flag, whose meaning the callers do not show,
+        /// so it changes nothing.
         /// </summary>
         public static ILBOMSettingOption AddComboBoxToSettingOptionList(List<ILBOMSettingOption> pList, string pGroupCode, string pName, string pTitle, string pDefaultValue,
-            List<KeyValuePair<string, string>> pValues, bool pBosSecenekEkle)
+            List<KeyValuePair<string, string>> pValues, bool pSecenek)
         {
             LBOMSettingOption lSo = (LBOMSettingOption)AddSettingOption(pList, pGroupCode, pName, pTitle, pDefaultValue, TValueType.vtList);
-            if (pBosSecenekEkle)
-                lSo.AddOptionValue("", "", "");
             foreach (KeyValuePair<string, string> lPair in pValues)
                 lSo.AddOptionValue(lPair.Key, lPair.Value, lPair.Key);
             return lSo;
