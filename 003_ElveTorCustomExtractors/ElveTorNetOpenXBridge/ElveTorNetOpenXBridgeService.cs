@@ -33,7 +33,8 @@ namespace ElveTorNetOpenXBridge
                 fSirket = null;
                 try
                 {
-                    SirketBaglantisi lSirket = new SirketBaglantisi(VtTipiCevir(pDbType), pDbName, pNetsisUser, pBranchCode);
+                    // The library stand-in serves one kind of database, so pDbType and pBranchCode are not passed on.
+                    SirketBaglantisi lSirket = new SirketBaglantisi(pDbName, pNetsisUser);
                     if (lSirket.Baglan(pNetsisPassword))
                         fSirket = lSirket;
                     else
@@ -69,18 +70,9 @@ namespace ElveTorNetOpenXBridge
             return Calistir(() =>
             {
                 DataTable lTablo = Sirket.SorguCalistir(pSql);
-                JArray lSatirlar = new JArray();
-                foreach (DataRow lRow in lTablo.Rows)
-                {
-                    JObject lSatir = new JObject();
-                    foreach (DataColumn lCol in lTablo.Columns)
-                    {
-                        object lDeger = lRow[lCol];
-                        lSatir[lCol.ColumnName.ToUpperInvariant()] = lDeger == DBNull.Value ? JValue.CreateNull() : JToken.FromObject(lDeger);
-                    }
-                    lSatirlar.Add(lSatir);
-                }
-                return lSatirlar.ToString(Formatting.None);
+                foreach (DataColumn lCol in lTablo.Columns)
+                    lCol.ColumnName = lCol.ColumnName.ToUpperInvariant();
+                return JsonConvert.SerializeObject(lTablo);
             });
         }
 
@@ -103,19 +95,6 @@ namespace ElveTorNetOpenXBridge
                 Sirket.ReceteKaydet(pMamulKodu, pMamulYapKod, lSatirlar);
                 return "";
             });
-        }
-
-        /// <summary>
-        /// The bridge is told 0 for MSSQL and 1 for Oracle.
-        /// </summary>
-        private static VeritabaniTipi VtTipiCevir(int pDbType)
-        {
-            switch (pDbType)
-            {
-                case 0: return VeritabaniTipi.MSSQL;
-                case 1: return VeritabaniTipi.Oracle;
-                default: throw new ArgumentException("Geçersiz veritabanı tipi: " + pDbType);
-            }
         }
 
         private SirketBaglantisi Sirket

@@ -58,10 +58,7 @@ namespace ElveTor.CustomExtractors
 
                 PrepareCandidateCustomPropertyMatchSettingOptionList();
                 if (lDosya != null && lDosya.Eslestirmeler != null)
-                {
-                    foreach (Eslestirme lEs in lDosya.Eslestirmeler)
-                        fCustomPropertyMatchSettingOptionList.Add(lEs.SecenegeCevir());
-                }
+                    fCustomPropertyMatchSettingOptionList.AddRange(lDosya.Eslestirmeler);
 
                 // The check box handlers re-apply the loaded state (log button, material code
                 // match); the material code handler needs the matches loaded already.
@@ -90,7 +87,7 @@ namespace ElveTor.CustomExtractors
         }
 
         /// <summary>Path of the settings file, built on each use.</summary>
-        public string AyarDosyasiYolu
+        private string AyarDosyasiYolu
         {
             get
             {
@@ -204,17 +201,12 @@ namespace ElveTor.CustomExtractors
             List<ILBOMSettingOption> lSatirlar = new List<ILBOMSettingOption>();
             foreach (ILBOMSettingOption lAday in fCandidateCustomPropertyMatchSettingOptionList.Where(x => x.ShowOnCustomPropertiesMatchScreen))
             {
-                LBOMSettingOption lSatir = new LBOMSettingOption();
-                lSatir.GroupCode = lAday.GroupCode;
-                lSatir.Name = lAday.Name;
-                lSatir.Title = lAday.Title;
-                lSatir.ValueType = TValueType.vtString;
+                ILBOMSettingOption lSatir = LBOMUtils.AddSettingOption(lSatirlar, lAday.GroupCode, lAday.Name, lAday.Title,
+                    LBOMUtils.GetOptionValue(fCustomPropertyMatchSettingOptionList, lAday.Name), TValueType.vtString);
                 lSatir.SettingOptionType = TSettingOptionType.sotCustomPropertyMatch;
-                lSatir.Value = LBOMUtils.GetOptionValue(fCustomPropertyMatchSettingOptionList, lAday.Name);
                 ILBOMSettingOption lAdayKopya = lAday;
                 lSatir.OnValueChanged += pDeger => EslestirmeGuncelle(lAdayKopya, pDeger);
                 fEslestirmeSatirlari[lAday.Name] = lSatir;
-                lSatirlar.Add(lSatir);
             }
             fTabControl.TabPages.Add(SayfaOlustur(LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatch"), lSatirlar));
 
@@ -272,19 +264,13 @@ namespace ElveTor.CustomExtractors
             {
                 if (lEs == null)
                 {
-                    LBOMSettingOption lYeni = new LBOMSettingOption();
-                    lYeni.GroupCode = pAday.GroupCode;
-                    lYeni.Name = pAday.Name;
-                    lYeni.Title = pAday.Title;
-                    lYeni.ValueType = TValueType.vtString;
-                    lYeni.SettingOptionType = TSettingOptionType.sotCustomPropertyMatch;
-                    lYeni.ShowOnMainScreen = pAday.ShowOnMainScreen;
-                    lYeni.DontShowOnMainScreen = pAday.DontShowOnMainScreen;
-                    lYeni.ShowOnCustomPropertiesMatchScreen = pAday.ShowOnCustomPropertiesMatchScreen;
-                    lYeni.Editable = pAday.Editable;
-                    lYeni.MustField = pAday.MustField;
-                    lEs = lYeni;
-                    fCustomPropertyMatchSettingOptionList.Add(lEs);
+                    lEs = LBOMUtils.AddSettingOption(fCustomPropertyMatchSettingOptionList, pAday.GroupCode, pAday.Name, pAday.Title, "", TValueType.vtString);
+                    lEs.SettingOptionType = TSettingOptionType.sotCustomPropertyMatch;
+                    lEs.ShowOnMainScreen = pAday.ShowOnMainScreen;
+                    lEs.DontShowOnMainScreen = pAday.DontShowOnMainScreen;
+                    lEs.ShowOnCustomPropertiesMatchScreen = pAday.ShowOnCustomPropertiesMatchScreen;
+                    lEs.Editable = pAday.Editable;
+                    lEs.MustField = pAday.MustField;
                 }
                 lEs.Value = pOzellikAdi.Trim();
             }
@@ -334,8 +320,8 @@ namespace ElveTor.CustomExtractors
             AyarDosyasi lDosya = new AyarDosyasi();
             foreach (ILBOMSettingOption lSo in fSettingOptionList.Where(x => x.SettingOptionType == TSettingOptionType.sotGeneralSetting || x.SettingOptionType == TSettingOptionType.sotParameters))
                 lDosya.Ayarlar[lSo.Name] = lSo.Value;
-            foreach (ILBOMSettingOption lSo in fCustomPropertyMatchSettingOptionList)
-                lDosya.Eslestirmeler.Add(Eslestirme.SecenektenOlustur(lSo));
+            // Every match is an LBOMSettingOption (made by LBOMUtils.AddSettingOption or read from this file).
+            lDosya.Eslestirmeler = fCustomPropertyMatchSettingOptionList.Cast<LBOMSettingOption>().ToList();
 
             string lYol = AyarDosyasiYolu;
             Directory.CreateDirectory(Path.GetDirectoryName(lYol));
@@ -387,47 +373,7 @@ namespace ElveTor.CustomExtractors
         private class AyarDosyasi
         {
             public Dictionary<string, string> Ayarlar { get; set; } = new Dictionary<string, string>();
-            public List<Eslestirme> Eslestirmeler { get; set; } = new List<Eslestirme>();
-        }
-
-        private class Eslestirme
-        {
-            public string GroupCode { get; set; }
-            public string Name { get; set; }
-            public string Title { get; set; }
-            public string Value { get; set; }
-            public bool ShowOnMainScreen { get; set; }
-            public bool DontShowOnMainScreen { get; set; }
-            public bool ShowOnCustomPropertiesMatchScreen { get; set; }
-            public bool Editable { get; set; }
-            public bool MustField { get; set; }
-
-            public static Eslestirme SecenektenOlustur(ILBOMSettingOption pSo)
-            {
-                return new Eslestirme
-                {
-                    GroupCode = pSo.GroupCode, Name = pSo.Name, Title = pSo.Title, Value = pSo.Value, ShowOnMainScreen = pSo.ShowOnMainScreen,
-                    DontShowOnMainScreen = pSo.DontShowOnMainScreen, ShowOnCustomPropertiesMatchScreen = pSo.ShowOnCustomPropertiesMatchScreen,
-                    Editable = pSo.Editable, MustField = pSo.MustField
-                };
-            }
-
-            public ILBOMSettingOption SecenegeCevir()
-            {
-                LBOMSettingOption lSo = new LBOMSettingOption();
-                lSo.GroupCode = GroupCode ?? "";
-                lSo.Name = Name ?? "";
-                lSo.Title = Title ?? "";
-                lSo.Value = Value ?? "";
-                lSo.ValueType = TValueType.vtString;
-                lSo.SettingOptionType = TSettingOptionType.sotCustomPropertyMatch;
-                lSo.ShowOnMainScreen = ShowOnMainScreen;
-                lSo.DontShowOnMainScreen = DontShowOnMainScreen;
-                lSo.ShowOnCustomPropertiesMatchScreen = ShowOnCustomPropertiesMatchScreen;
-                lSo.Editable = Editable;
-                lSo.MustField = MustField;
-                return lSo;
-            }
+            public List<LBOMSettingOption> Eslestirmeler { get; set; } = new List<LBOMSettingOption>();
         }
 
         #endregion

@@ -55,13 +55,9 @@ namespace ElveTor.CustomExtractors
                 if (fTaskpaneView != null)
                     fTaskpaneView.DeleteView();
 
+                // Dispose takes the shared main screen out before the child controls go.
                 if (fExtractorUI != null)
-                {
-                    // The main screen is a single instance that outlives this extractor, so it is
-                    // taken out before the extractor disposes its child controls.
-                    fExtractorUI.Controls.Remove(LBOMMainUI.SingleInstance);
                     fExtractorUI.Dispose();
-                }
 
                 fExtractorUI = null;
                 fTaskpaneView = null;

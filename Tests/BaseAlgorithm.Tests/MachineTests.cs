@@ -23,6 +23,10 @@ namespace BaseAlgorithm.Tests
             // A is listed twice (two available) but gives one candidate.
             Assert.Equal(new[] { "A", "B" }, lItems.Select(x => x.ProdResourceItems.Single().ProdResourceCode));
             Assert.All(lItems, x => Assert.Equal(At(0, 8), x.StartTime));
+
+            // The records use the chosen resource only, not the other one of its pair.
+            Schedule(lMachine, lItems[1]);
+            Assert.All(lItems[1].MyList, x => Assert.Equal("B", ((JobScheduleInfo)x).ProdResourceUsages.Cast<ProdResourceUsage>().Single().ProdResourceCode));
         }
 
         [Fact]

@@ -136,7 +136,7 @@ namespace ElveTorCustomExtractors.Tests
         {
             BaseBOMSettingUI lAyar = fErp.EklentiAc(fApp, "net1").ExtractorSettingUI;
             Assert.True(lAyar.Baglan());
-            ILBOMSettingOption lBirim = Panel(LBOMMainUI.SingleInstance, "NBOMNetsisOlcBr").SettingOption;
+            ILBOMSettingOption lBirim = LBOMMainUI.SingleInstance.MainSettingOptionList.Single(x => x.Name == "NBOMNetsisOlcBr");
             ComboBox lCombo = Editor<ComboBox>(LBOMMainUI.SingleInstance, "NBOMNetsisOlcBr");
             TextBox lKod = Editor<TextBox>(LBOMMainUI.SingleInstance, "NBOMStokKodu");
 
@@ -148,7 +148,7 @@ namespace ElveTorCustomExtractors.Tests
             string lAyrilirkenDeger = null;
             object lGonderen = null;
             lBirim.OnLeave += (s, e) => lAyrilirkenDeger = lBirim.Value;
-            Panel(LBOMMainUI.SingleInstance, "NBOMStokKodu").SettingOption.OnLeave += (s, e) => lGonderen = s;
+            LBOMMainUI.SingleInstance.MainSettingOptionList.Single(x => x.Name == "NBOMStokKodu").OnLeave += (s, e) => lGonderen = s;
             lCombo.SelectedIndex = 1;
             Ayril(lCombo);
             lKod.Text = "PARCA-001";

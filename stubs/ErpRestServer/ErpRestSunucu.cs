@@ -1,13 +1,16 @@
 // Stand-in for the ERP's REST service: login against the company's users, SQL queries on the
-// company database and recipe saving, over HTTP, backed by MariaDB (stubs/sql/company.sql).
+// company database and recipe saving, over HTTP. Like the real service it sits on the ERP's
+// client library, here its stand-in (stubs/NetOpenX, backed by MariaDB: stubs/sql/company.sql).
 using System;
 using System.Collections.Concurrent;
-using System.Data.Common;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
-using MySqlConnector;
+using NetOpenX;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace ErpRestServer
@@ -15,8 +18,8 @@ namespace ErpRestServer
     public class ErpRestSunucu
     {
         private readonly HttpListener fListener = new HttpListener();
-        // token -> company database name
-        private readonly ConcurrentDictionary<string, string> fOturumlar = new ConcurrentDictionary<string, string>();
+        // token -> the logged-in company connection
+        private readonly ConcurrentDictionary<string, SirketBaglantisi> fOturumlar = new ConcurrentDictionary<string, SirketBaglantisi>();
 
         public ErpRestSunucu(string pUrl)
         {
@@ -45,14 +48,6 @@ namespace ErpRestServer
             fListener.Close();
         }
 
-        private static string BaglantiCumlesi(string pDbName)
-        {
-            string lBaglanti = Environment.GetEnvironmentVariable("ERP_DB_BAGLANTI");
-            if (string.IsNullOrEmpty(lBaglanti))
-                lBaglanti = "Server=localhost;Port=3306;User ID=netsis;Password=netsis";
-            return new MySqlConnectionStringBuilder(lBaglanti) { Database = pDbName }.ConnectionString;
-        }
-
         private void Isle(HttpListenerContext pContext)
         {
             int lStatus = 200;
@@ -62,39 +57,36 @@ namespace ErpRestServer
                 string lGovde;
                 using (var lReader = new StreamReader(pContext.Request.InputStream, Encoding.UTF8))
                     lGovde = lReader.ReadToEnd();
-                JObject lIstek = lGovde.Trim() == "" ? new JObject() : JObject.Parse(lGovde);
+                JObject lIstek = JObject.Parse(lGovde);
                 string lYol = pContext.Request.Url.AbsolutePath.TrimEnd('/');
-
-                if (pContext.Request.HttpMethod != "POST")
-                    throw new HataliIstek(405, "invalid_request", "Yalnızca POST desteklenir");
 
                 if (lYol == "/api/v2/token")
                     lCevap = Giris(lIstek);
                 else
                 {
-                    string lDbName = OturumBul(pContext.Request.Headers["Authorization"]);
+                    SirketBaglantisi lSirket = OturumBul(pContext.Request.Headers["Authorization"]);
                     if (lYol == "/api/v2/query")
-                        lCevap = Sorgu(lDbName, (string)lIstek["Sql"]);
+                        lCevap = JArray.FromObject(lSirket.SorguCalistir((string)lIstek["Sql"]));
                     else if (lYol == "/api/v2/recipe")
-                        lCevap = ReceteKaydet(lDbName, lIstek);
+                        lCevap = ReceteKaydet(lSirket, lIstek);
                     else
-                        throw new HataliIstek(404, "not_found", "Bilinmeyen adres: " + lYol);
+                        throw new HataliIstek(404, "Bilinmeyen adres: " + lYol);
                 }
             }
             catch (HataliIstek E)
             {
                 lStatus = E.Status;
-                lCevap = new JObject { ["error"] = E.Hata, ["error_description"] = E.Message };
+                lCevap = new JObject { ["error_description"] = E.Message };
             }
             catch (Exception E)
             {
                 lStatus = 400;
-                lCevap = new JObject { ["error"] = "invalid_request", ["error_description"] = E.Message };
+                lCevap = new JObject { ["error_description"] = E.Message };
             }
 
             try
             {
-                byte[] lBytes = Encoding.UTF8.GetBytes(lCevap.ToString(Newtonsoft.Json.Formatting.None));
+                byte[] lBytes = Encoding.UTF8.GetBytes(lCevap.ToString(Formatting.None));
                 pContext.Response.StatusCode = lStatus;
                 pContext.Response.ContentType = "application/json; charset=utf-8";
                 pContext.Response.ContentLength64 = lBytes.Length;
@@ -112,122 +104,49 @@ namespace ErpRestServer
         /// </summary>
         private JToken Giris(JObject pLogin)
         {
-            string lDbName = (string)pLogin["DbName"];
-            if (string.IsNullOrEmpty(lDbName))
-                throw new HataliIstek(401, "invalid_grant", "Şirket adı boş");
-
-            int lSayi;
-            try
-            {
-                using (var lConn = new MySqlConnection(BaglantiCumlesi(lDbName)))
-                {
-                    lConn.Open();
-                    using (var lCmd = new MySqlCommand("SELECT COUNT(*) FROM KULLANICI WHERE KULLANICI_ADI = @ad AND SIFRE = @sifre", lConn))
-                    {
-                        lCmd.Parameters.AddWithValue("@ad", (string)pLogin["NetsisUser"] ?? "");
-                        lCmd.Parameters.AddWithValue("@sifre", (string)pLogin["NetsisPassword"] ?? "");
-                        lSayi = Convert.ToInt32(lCmd.ExecuteScalar());
-                    }
-                }
-            }
-            catch (DbException E)
-            {
-                throw new HataliIstek(401, "invalid_grant", "Şirkete bağlanılamadı: " + E.Message);
-            }
-            if (lSayi == 0)
-                throw new HataliIstek(401, "invalid_grant", "Kullanıcı adı veya şifre hatalı");
+            var lSirket = new SirketBaglantisi((string)pLogin["DbName"], (string)pLogin["NetsisUser"]);
+            if (!lSirket.Baglan((string)pLogin["NetsisPassword"]))
+                throw new HataliIstek(401, "Kullanıcı adı veya şifre hatalı");
 
             string lToken = Guid.NewGuid().ToString("N");
-            fOturumlar[lToken] = lDbName;
-            return new JObject { ["access_token"] = lToken, ["token_type"] = "Bearer", ["expires_in"] = 3600 };
+            fOturumlar[lToken] = lSirket;
+            return new JObject { ["access_token"] = lToken };
         }
 
-        private string OturumBul(string pAuthorization)
+        private SirketBaglantisi OturumBul(string pAuthorization)
         {
-            string lDbName;
+            SirketBaglantisi lSirket;
             if (pAuthorization == null || !pAuthorization.StartsWith("Bearer ") ||
-                !fOturumlar.TryGetValue(pAuthorization.Substring(7).Trim(), out lDbName))
-                throw new HataliIstek(401, "invalid_token", "Geçersiz oturum");
-            return lDbName;
+                !fOturumlar.TryGetValue(pAuthorization.Substring(7).Trim(), out lSirket))
+                throw new HataliIstek(401, "Geçersiz oturum");
+            return lSirket;
         }
 
         /// <summary>
-        /// Runs the SQL as sent; rows come back keyed by the column names the database gives.
+        /// Replaces the product's (code + configuration code) recipe with the sent lines, in the
+        /// order they are sent.
         /// </summary>
-        private JToken Sorgu(string pDbName, string pSql)
+        private JToken ReceteKaydet(SirketBaglantisi pSirket, JObject pRecete)
         {
-            var lSatirlar = new JArray();
-            using (var lConn = new MySqlConnection(BaglantiCumlesi(pDbName)))
+            List<ReceteSatiri> lSatirlar = pRecete["Kalemler"].Select(x => new ReceteSatiri
             {
-                lConn.Open();
-                using (var lCmd = new MySqlCommand(pSql, lConn))
-                using (var lReader = lCmd.ExecuteReader())
-                {
-                    while (lReader.Read())
-                    {
-                        var lSatir = new JObject();
-                        for (int i = 0; i < lReader.FieldCount; i++)
-                            lSatir[lReader.GetName(i)] = lReader.IsDBNull(i) ? JValue.CreateNull() : JToken.FromObject(lReader.GetValue(i));
-                        lSatirlar.Add(lSatir);
-                    }
-                }
-            }
-            return lSatirlar;
-        }
-
-        /// <summary>
-        /// Replaces the product's (code + configuration code) rows in RECETE with the sent lines.
-        /// </summary>
-        private JToken ReceteKaydet(string pDbName, JObject pRecete)
-        {
-            string lMamulKodu = (string)pRecete["MamulKodu"];
-            string lMamulYapKod = (string)pRecete["MamulYapKod"] ?? "";
-            if (string.IsNullOrEmpty(lMamulKodu))
-                throw new HataliIstek(400, "invalid_request", "Mamul kodu boş");
-
-            int lSayi = 0;
-            using (var lConn = new MySqlConnection(BaglantiCumlesi(pDbName)))
-            {
-                lConn.Open();
-                using (var lTran = lConn.BeginTransaction())
-                {
-                    using (var lCmd = new MySqlCommand("DELETE FROM RECETE WHERE MAMUL_KODU = @kod AND IFNULL(MAMUL_YAPKOD, '') = @yapkod", lConn, lTran))
-                    {
-                        lCmd.Parameters.AddWithValue("@kod", lMamulKodu);
-                        lCmd.Parameters.AddWithValue("@yapkod", lMamulYapKod);
-                        lCmd.ExecuteNonQuery();
-                    }
-                    foreach (JObject lKalem in (JArray)pRecete["Kalemler"] ?? new JArray())
-                    {
-                        using (var lCmd = new MySqlCommand("INSERT INTO RECETE (MAMUL_KODU, MAMUL_YAPKOD, SIRA, HAM_KODU, HAM_YAPKOD, MIKTAR, OLCU_BR, ACIKLAMA) " +
-                                                           "VALUES (@kod, @yapkod, @sira, @ham, @hamyapkod, @miktar, @olcubr, @aciklama)", lConn, lTran))
-                        {
-                            lCmd.Parameters.AddWithValue("@kod", lMamulKodu);
-                            lCmd.Parameters.AddWithValue("@yapkod", lMamulYapKod);
-                            lCmd.Parameters.AddWithValue("@sira", (int?)lKalem["Sira"] ?? 0);
-                            lCmd.Parameters.AddWithValue("@ham", (string)lKalem["HamKodu"]);
-                            lCmd.Parameters.AddWithValue("@hamyapkod", (string)lKalem["HamYapKod"] ?? "");
-                            lCmd.Parameters.AddWithValue("@miktar", (double?)lKalem["Miktar"] ?? 0);
-                            lCmd.Parameters.AddWithValue("@olcubr", (int?)lKalem["OlcuBr"] ?? 1);
-                            lCmd.Parameters.AddWithValue("@aciklama", (string)lKalem["Aciklama"] ?? "");
-                            lSayi += lCmd.ExecuteNonQuery();
-                        }
-                    }
-                    lTran.Commit();
-                }
-            }
-            return new JObject { ["Kaydedilen"] = lSayi };
+                HamKodu = (string)x["HamKodu"],
+                HamYapKod = (string)x["HamYapKod"],
+                Miktar = (double)x["Miktar"],
+                OlcuBr = (int)x["OlcuBr"],
+                Aciklama = (string)x["Aciklama"]
+            }).ToList();
+            pSirket.ReceteKaydet((string)pRecete["MamulKodu"], (string)pRecete["MamulYapKod"], lSatirlar);
+            return new JObject();
         }
 
         private class HataliIstek : Exception
         {
             public readonly int Status;
-            public readonly string Hata;
 
-            public HataliIstek(int pStatus, string pHata, string pMesaj) : base(pMesaj)
+            public HataliIstek(int pStatus, string pMesaj) : base(pMesaj)
             {
                 Status = pStatus;
-                Hata = pHata;
             }
         }
     }

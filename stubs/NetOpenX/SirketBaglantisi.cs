@@ -1,7 +1,7 @@
 // Stand-in for the ERP client library's company connection: logs the ERP user in to a company,
-// runs queries, saves recipes and opens the stock and configuration-code lookups. It works on the
-// same MariaDB company database as the REST stand-in (stubs/sql/company.sql); the server comes from
-// the connection string in the environment variable ERP_DB_BAGLANTI, the database is the company name.
+// runs queries, saves recipes and opens the stock and configuration-code lookups (the REST stand-in
+// runs on it too). It works on the MariaDB company database (stubs/sql/company.sql); the server comes
+// from the connection string in the environment variable ERP_DB_BAGLANTI, the database is the company name.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,22 +11,19 @@ namespace NetOpenX
 {
     public class SirketBaglantisi
     {
-        public const string VarsayilanBaglanti = "Server=localhost;Port=3306;User ID=netsis;Password=netsis";
+        private const string VarsayilanBaglanti = "Server=localhost;Port=3306;User ID=netsis;Password=netsis";
 
         private readonly string fBaglantiCumlesi;
 
-        public VeritabaniTipi VtTipi { get; private set; }
-        public string Sirket { get; private set; }
-        public string Kullanici { get; private set; }
-        public int Sube { get; private set; }
+        private readonly string fSirket;
+        private readonly string fKullanici;
+
         public bool Bagli { get; private set; }
 
-        public SirketBaglantisi(VeritabaniTipi pVtTipi, string pSirket, string pKullanici, int pSube)
+        public SirketBaglantisi(string pSirket, string pKullanici)
         {
-            VtTipi = pVtTipi;
-            Sirket = pSirket;
-            Kullanici = pKullanici;
-            Sube = pSube;
+            fSirket = pSirket;
+            fKullanici = pKullanici;
             string lBaglanti = Environment.GetEnvironmentVariable("ERP_DB_BAGLANTI");
             MySqlConnectionStringBuilder lSb = new MySqlConnectionStringBuilder(string.IsNullOrEmpty(lBaglanti) ? VarsayilanBaglanti : lBaglanti);
             lSb.Database = pSirket;
@@ -42,7 +39,7 @@ namespace NetOpenX
             using (MySqlConnection lCon = BaglantiAc())
             using (MySqlCommand lCmd = new MySqlCommand("SELECT COUNT(*) FROM KULLANICI WHERE KULLANICI_ADI = @ad AND BINARY SIFRE = @sifre", lCon))
             {
-                lCmd.Parameters.AddWithValue("@ad", Kullanici);
+                lCmd.Parameters.AddWithValue("@ad", fKullanici);
                 lCmd.Parameters.AddWithValue("@sifre", pSifre);
                 Bagli = Convert.ToInt32(lCmd.ExecuteScalar()) > 0;
             }
@@ -121,7 +118,7 @@ namespace NetOpenX
         private void BagliMi()
         {
             if (!Bagli)
-                throw new InvalidOperationException("Şirkete bağlı değil: " + Sirket);
+                throw new InvalidOperationException("Şirkete bağlı değil: " + fSirket);
         }
 
         private MySqlConnection BaglantiAc()

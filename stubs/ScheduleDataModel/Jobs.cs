@@ -14,8 +14,6 @@ namespace ScheduleDataModel
         public IPreRequirementList PreRequirementList { get; set; } = new PreRequirementList();
         public IUsedCandidateJobList UsedCandidateJobList { get; set; } = new UsedCandidateJobList();
         public IConsumingJobList ConsumingJobList { get; set; } = new ConsumingJobList();
-        /// <summary>Planned run time in hours, which the run-time sorts use.</summary>
-        public double RunTime;
 
         /// <summary>A job is scheduled when all of its operations are.</summary>
         public bool IsScheduled
@@ -31,32 +29,6 @@ namespace ScheduleDataModel
             pOperation.JobIndex = list.Items.Count + 1;
             list.Add(pOperation);
             return pOperation;
-        }
-    }
-
-    public class JobList : ItemList<IJob>, IJobList
-    {
-        public int JobCount { get { return Items.Count; } }
-        public IJob GetJob(int index) { return Get(index); }
-
-        /// <summary>Delivery date, run time, or run time per priority point, each ascending.</summary>
-        public void Sort(TJobSortCriteria criteria)
-        {
-            List<IJob> sorted;
-            switch (criteria)
-            {
-                case TJobSortCriteria.jscRuntime:
-                    sorted = Items.OrderBy(x => ((PlantJob)x).RunTime).ToList();
-                    break;
-                case TJobSortCriteria.jscWeightedRunTime:
-                    sorted = Items.OrderBy(x => ((PlantJob)x).RunTime / Math.Max(1, x.ProductionOrder.Priority)).ToList();
-                    break;
-                default:
-                    sorted = Items.OrderBy(x => x.ProductionOrder.DeliveryDate).ToList();
-                    break;
-            }
-            Items.Clear();
-            Items.AddRange(sorted);
         }
     }
 
@@ -166,20 +138,14 @@ namespace ScheduleDataModel
     /// </summary>
     public class MaterialUse : IUsedCandidateJob, IUsedCandidateOperation, IConsumingJob, IConsumingOperation
     {
-        public string OrderNumber;
         public DateTime StartDate { get; set; }
-        public DateTime EndDate;
         public double Quantitiy { get; set; }
         public string MachineCode { get; set; }
         public string ConsumerMachineCode;
-        public string CandidateOperationCode;
-        public string OperationCode;
 
-        public MaterialUse(string pOrderNumber, DateTime pStartDate, DateTime pEndDate, double pQuantity, string pCandidateMachineCode, string pMachineCode, string pCandidateOperationCode, string pOperationCode)
+        public MaterialUse(DateTime pStartDate, double pQuantity, string pCandidateMachineCode, string pMachineCode)
         {
-            OrderNumber = pOrderNumber; StartDate = pStartDate; EndDate = pEndDate; Quantitiy = pQuantity;
-            MachineCode = pCandidateMachineCode; ConsumerMachineCode = pMachineCode;
-            CandidateOperationCode = pCandidateOperationCode; OperationCode = pOperationCode;
+            StartDate = pStartDate; Quantitiy = pQuantity; MachineCode = pCandidateMachineCode; ConsumerMachineCode = pMachineCode;
         }
     }
 
@@ -189,7 +155,7 @@ namespace ScheduleDataModel
         public IUsedCandidateJob GetUsedCandidateJob(int index) { return Get(index); }
         public void AddUsedCandidateJob(string candidateOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
         {
-            Add(new MaterialUse(candidateOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+            Add(new MaterialUse(startDate, quantity, candidateMachineCode, machineCode));
         }
     }
 
@@ -199,7 +165,7 @@ namespace ScheduleDataModel
         public IUsedCandidateOperation GetUsedCandidateOperation(int index) { return Get(index); }
         public void AddUsedCandidateOperation(string candidateOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
         {
-            Add(new MaterialUse(candidateOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+            Add(new MaterialUse(startDate, quantity, candidateMachineCode, machineCode));
         }
     }
 
@@ -209,7 +175,7 @@ namespace ScheduleDataModel
         public IConsumingJob GetConsumingJob(int index) { return Get(index); }
         public void AddConsumingJob(string consumerOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
         {
-            Add(new MaterialUse(consumerOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+            Add(new MaterialUse(startDate, quantity, candidateMachineCode, machineCode));
         }
     }
 
@@ -219,35 +185,7 @@ namespace ScheduleDataModel
         public IConsumingOperation GetConsumingOperation(int index) { return Get(index); }
         public void AddConsumingOperation(string consumerOrderNumber, DateTime startDate, DateTime endDate, double quantity, string candidateMachineCode, string machineCode, string candidateOperationCode, string operationCode)
         {
-            Add(new MaterialUse(consumerOrderNumber, startDate, endDate, quantity, candidateMachineCode, machineCode, candidateOperationCode, operationCode));
+            Add(new MaterialUse(startDate, quantity, candidateMachineCode, machineCode));
         }
-    }
-
-    /// <summary>A purchase or transfer document that can supply material.</summary>
-    public class Document : IDocument, ICandidateDocument, IUsedCandidateDocument
-    {
-        public string DocumentType { get; set; }
-        public string DocNumber { get; set; }
-    }
-
-    public class CandidateDocumentList : ItemList<ICandidateDocument>, ICandidateDocumentList
-    {
-        public int CandidateDocumentCount { get { return Items.Count; } }
-        public ICandidateDocument GetCandidateDocument(int index) { return Get(index); }
-    }
-
-    public class UsedCandidateDocumentList : ItemList<IUsedCandidateDocument>, IUsedCandidateDocumentList
-    {
-        public int UsedCandidateDocumentCount { get { return Items.Count; } }
-        public IUsedCandidateDocument GetUsedCandidateDocument(int index) { return Get(index); }
-    }
-
-    /// <summary>An operation the planner edited by hand.</summary>
-    public class EditedOperation : IEditedOperation { }
-
-    public class EditedOperationList : ItemList<IEditedOperation>, IEditedOperationList
-    {
-        public int EditedOperationCount { get { return Items.Count; } }
-        public IEditedOperation GetEditedOperation(int index) { return Get(index); }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the scheduling host's machines: type, run and cycle times, batch size, calendar,
-// resource sets, work center and the weekly departures of a subcontractor.
+// resource sets and the weekly departures of a subcontractor.
 using System;
 using System.Linq;
 using DMInputParser;
@@ -81,12 +81,6 @@ namespace ScheduleDataModel
         public int MachineCount { get { return Items.Count; } }
         public IMachine GetMachine(int index) { return Get(index); }
         public IMachine GetMachineByCode(string code) { return Items.FirstOrDefault(x => x.Code == code); }
-    }
-
-    public class WorkCenter : IWorkCenter
-    {
-        public bool FlowShopWorkCenter { get; set; }
-        public string FlowShopStartMachineCode { get; set; }
     }
 
     /// <summary>A weekly trip: DayOfWeek 1 is Monday and 7 is Sunday, Time is the time of day.</summary>

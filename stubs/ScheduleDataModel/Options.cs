@@ -9,7 +9,6 @@ namespace ScheduleDataModel
     {
         public string Name { get; set; }
         public string Value { get; set; }
-        public string Title { get; set; }
     }
 
     public class ScheduleOptionValueList : ItemList<IScheduleOptionValue>, IScheduleOptionValueList
@@ -18,14 +17,13 @@ namespace ScheduleDataModel
         public IScheduleOptionValue GetScheduleOptionValue(int index) { return Get(index); }
         public void AddScheduleOptionValue(string name, string value, string title)
         {
-            Add(new ScheduleOptionValue { Name = name, Value = value, Title = title });
+            Add(new ScheduleOptionValue { Name = name, Value = value });
         }
     }
 
     public class ScheduleOption : IScheduleOption
     {
         public string Name;
-        public string Title;
         public TValueType ValueType { get; set; }
         public IScheduleOptionValueList ScheduleOptionValueList { get; set; } = new ScheduleOptionValueList();
     }
@@ -43,7 +41,7 @@ namespace ScheduleDataModel
         {
             if (GetScheduleOptionByName(name) != null)
                 throw new InvalidOperationException("'" + name + "' seçeneği zaten tanımlı");
-            ScheduleOption option = new ScheduleOption { Name = name, Title = title, ValueType = valueType };
+            ScheduleOption option = new ScheduleOption { Name = name, ValueType = valueType };
             option.ScheduleOptionValueList.AddScheduleOptionValue(defaultValue, defaultValue, title);
             Add(option);
         }

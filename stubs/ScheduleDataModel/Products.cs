@@ -47,12 +47,6 @@ namespace ScheduleDataModel
         }
     }
 
-    public class UserDefinedField : IUserDefinedField
-    {
-        public TUserDefinedValueType ValueType { get; set; }
-        public string Value { get; set; }
-    }
-
     public class UserDefinedFieldList : ItemList<IUserDefinedField>, IUserDefinedFieldList
     {
         public IUserDefinedField GetUserDefinedField(int index) { return Get(index); }

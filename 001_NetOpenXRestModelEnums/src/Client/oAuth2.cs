@@ -11,7 +11,7 @@ namespace NetOpenX.Rest.Client
 {
     /// <summary>
     /// Client of the ERP's REST service. Wire:
-    /// POST {url}/api/v2/token  body JLogin            -> 200 JLoginResult, or 401 {error, error_description}
+    /// POST {url}/api/v2/token  body JLogin            -> 200 JLoginResult, or 401 {error_description}
     /// POST {url}/api/v2/query  body {"Sql": "..."}   -> 200 JSON array of row objects (Bearer token)
     /// POST {url}/api/v2/recipe body JRecete           -> 200 (Bearer token)
     /// </summary>
@@ -94,16 +94,11 @@ namespace NetOpenX.Rest.Client
                 using (HttpResponseMessage lResponse = Task.Run(() => fHttpClient.SendAsync(lRequest)).GetAwaiter().GetResult())
                 {
                     pBody = Task.Run(() => lResponse.Content.ReadAsStringAsync()).GetAwaiter().GetResult();
-                    var lResult = new AuthResult
-                    {
-                        IsSuccessStatusCode = lResponse.IsSuccessStatusCode,
-                        StatusCode = (int)lResponse.StatusCode
-                    };
+                    var lResult = new AuthResult { IsSuccessStatusCode = lResponse.IsSuccessStatusCode };
                     if (!lResult.IsSuccessStatusCode)
                     {
                         JObject lError = null;
                         try { lError = JObject.Parse(pBody); } catch (JsonException) { }
-                        lResult.error = (string)lError?["error"] ?? lResponse.StatusCode.ToString();
                         lResult.error_description = (string)lError?["error_description"] ?? lResponse.ReasonPhrase;
                     }
                     return lResult;

@@ -28,19 +28,11 @@ namespace ElveTor.CustomExtractors.CustomControls
             Height = 26;
         }
 
-        /// <summary>The option this panel edits.</summary>
-        public ILBOMSettingOption SettingOption
-        {
-            get { return fSettingOption; }
-        }
-
         /// <summary>
-        /// Builds the caption and editor of the option (any earlier editor is replaced).
+        /// Builds the caption and editor of the option.
         /// </summary>
         public void AddSettiongOption(ILBOMSettingOption pSettingOption)
         {
-            BaglantilariKopar();
-            Controls.Clear();
             fSettingOption = pSettingOption;
             Name = pSettingOption.Name;
 
@@ -129,8 +121,6 @@ namespace ElveTor.CustomExtractors.CustomControls
 
         private void BaglantilariKopar()
         {
-            if (fSettingOption == null)
-                return;
             INotifyPropertyChanged lSecenek = fSettingOption as INotifyPropertyChanged;
             if (lSecenek != null)
                 lSecenek.PropertyChanged -= SecenekDegisti;

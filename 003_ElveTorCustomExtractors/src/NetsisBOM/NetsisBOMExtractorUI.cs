@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json.Linq;
 using ElveTor.Utils;
 using ElveTor.Models;
@@ -46,9 +45,8 @@ namespace ElveTor.CustomExtractors.NetsisBOM
 
                 fRestClient = pRestClient;
 
-                JLogin lSession = pRestClient.Session;
-                if ((lSession != null) && (lSession.DbType == JTVTTipi.vtOracle))
-                    fDBSchema = lSession.DbUser + ".";
+                if (pRestClient.Session.DbType == JTVTTipi.vtOracle)
+                    fDBSchema = pRestClient.Session.DbUser + ".";
                 else
                     fDBSchema = "dbo.";
 
@@ -89,12 +87,9 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                 lRecete.MamulKodu = pMamul.StokKodu;
                 lRecete.MamulYapKod = pMamul.YapKod;
 
-                int lSira = 0;
                 foreach (LBONSemiComponent lBilesen in pBilesenler)
                 {
-                    lSira++;
                     JReceteKalem lKalem = new JReceteKalem();
-                    lKalem.Sira = lSira;
                     lKalem.HamKodu = lBilesen.StokKodu;
                     lKalem.HamYapKod = lBilesen.YapKod;
                     lKalem.Miktar = lBilesen.Miktar;

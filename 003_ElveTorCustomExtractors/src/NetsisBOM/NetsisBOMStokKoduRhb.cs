@@ -99,9 +99,8 @@ namespace ElveTor.CustomExtractors.NetsisBOM
             if (lSatir == null)
                 return;
 
-            DataTable lTablo = lSatir.Row.Table;
-            SelectedKod = lTablo.Columns.Contains(fKodAlani) ? lSatir[fKodAlani].ToString() : string.Empty;
-            SelectedAdi = lTablo.Columns.Contains(fAdiAlani) ? lSatir[fAdiAlani].ToString() : string.Empty;
+            SelectedKod = lSatir[fKodAlani].ToString();
+            SelectedAdi = lSatir[fAdiAlani].ToString();
             DialogResult = DialogResult.OK;
             Close();
         }

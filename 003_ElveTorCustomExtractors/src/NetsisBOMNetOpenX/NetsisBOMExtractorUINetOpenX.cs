@@ -21,8 +21,6 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
     /// </summary>
     public class NetsisBOMExtractorUINetOpenX : LBOMBaseExtractorUI
     {
-        private static readonly object fKanalKilit = new object();
-
         public NetsisBOMExtractorUINetOpenX(SldWorks pApp) : base(pApp)
         {
             try
@@ -158,11 +156,8 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         /// </summary>
         private static void IpcIstemciKanaliKaydet()
         {
-            lock (fKanalKilit)
-            {
-                if (!ChannelServices.RegisteredChannels.Any(x => x is IpcClientChannel))
-                    ChannelServices.RegisterChannel(new IpcClientChannel(), false);
-            }
+            if (!ChannelServices.RegisteredChannels.Any(x => x is IpcClientChannel))
+                ChannelServices.RegisterChannel(new IpcClientChannel(), false);
         }
     }
 }

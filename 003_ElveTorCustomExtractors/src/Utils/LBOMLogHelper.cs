@@ -10,8 +10,6 @@ namespace ElveTor.Utils
     /// </summary>
     public static class LBOMLogHelper
     {
-        private static readonly object fKilit = new object();
-
         /// <summary>Logging switch, driven by the settings screen's log option.</summary>
         public static bool LogAktif { get; set; }
 
@@ -31,12 +29,9 @@ namespace ElveTor.Utils
 
             try
             {
-                lock (fKilit)
-                {
-                    string lDosya = LogDosyasi;
-                    Directory.CreateDirectory(Path.GetDirectoryName(lDosya));
-                    File.AppendAllText(lDosya, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + pMesaj + Environment.NewLine);
-                }
+                string lDosya = LogDosyasi;
+                Directory.CreateDirectory(Path.GetDirectoryName(lDosya));
+                File.AppendAllText(lDosya, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + pMesaj + Environment.NewLine);
             }
             catch (Exception)
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ScheduleDataModel;
 
 namespace BaseAlgorithm
@@ -22,14 +23,8 @@ namespace BaseAlgorithm
             isFixed = false;
             fixMachineStartTime = new Dictionary<string, System.DateTime>();
             fixMachineProdResourceItemList = new Dictionary<string, List<ProdResourceClass>>();
-            RemainingUnScheduledOperationCount = 0;
-            IOperationList lOperationList = pOperationItem.GetJob() != null ? pOperationItem.GetJob().OperationList : null;
-            for (int i = 0; lOperationList != null && i < lOperationList.OperationCount; i++)
-            {
-                IOperation lOperation = lOperationList.GetOperation(i);
-                if (lOperation != null && !lOperation.IsScheduled)
-                    RemainingUnScheduledOperationCount++;
-            }
+            IJob lJob = pOperationItem.GetJob();
+            RemainingUnScheduledOperationCount = lJob != null ? lJob.OperationList.ToList().Count(x => x != null && !x.IsScheduled) : 0;
         }
     }
 }

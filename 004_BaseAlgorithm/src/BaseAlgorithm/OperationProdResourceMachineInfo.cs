@@ -81,8 +81,8 @@ namespace BaseAlgorithm
 
         /// <summary>
         /// Places setup and run time into the machine's free time from StartTime on (through
-        /// Utils.SimpleSchedule, with the set of the chosen resources), keeps the new records in
-        /// MyList and takes StartTime and CompletionTime from them. With pMoveMachine the machine
+        /// Utils.SimpleSchedule), keeps the new records in MyList with the chosen resources' usage,
+        /// and takes StartTime and CompletionTime from them. With pMoveMachine the machine
         /// records its boiler windows and moves its available time to the next free time after
         /// CompletionTime, which also moves its other candidates.
         /// </summary>
@@ -93,11 +93,17 @@ namespace BaseAlgorithm
             try
             {
                 List<IJobScheduleInfo> lBefore = lOperation.ScheduleInfoList.ToList();
-                int lSetNo = ProdResourceItems.Count > 0 ? ProdResourceItems[0].SetNo : -1;
-                lOperation.SimpleSchedule(lMachine, StartTime, SetupTimeAsMilliSecond, lSetNo);
+                lOperation.SimpleSchedule(lMachine, StartTime, SetupTimeAsMilliSecond);
                 MyList = lOperation.ScheduleInfoList.ToList().Except(lBefore).ToList();
                 if (MyList.Count == 0)
                     throw new BaseAlgorithmException(lMachine.MachineInfo.Code + " makinesinde " + StartTime.ToString() + " zamanından sonra uygun zaman bulunamadı", "Schedule");
+                // Each record uses the resources this candidate chose, not every alternative of their set.
+                foreach (IJobScheduleInfo lInfo in MyList)
+                {
+                    foreach (ProdResourceClass lItem in ProdResourceItems)
+                        lInfo.AddProductionResourceUsage(lItem.ProdResourceCode, lItem.RequiredProdResourceCount, lItem.SetNo, lItem.LifetimeConsumption * lInfo.OperationQuantity);
+                    lInfo.Save();
+                }
                 StartTime = MyList.Min(x => x.StartDate);
                 CompletionTime = MyList.Max(x => x.EndDate);
                 fScheduled = true;

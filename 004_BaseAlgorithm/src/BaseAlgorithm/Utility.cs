@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ScheduleDataModel;
@@ -26,36 +25,11 @@ namespace BaseAlgorithm
         public static EProdResourcePolicy ProdResourcePolicy = EProdResourcePolicy.H;
         public static EJobSplittingPolicy JobSplittingPolicy = EJobSplittingPolicy.jsDisable;
 
-        #region Profiler
-        // Start times per name and thread, stacked so that a method may call itself.
-        [ThreadStatic]
-        private static Dictionary<string, Stack<KeyValuePair<long, bool>>> fProfilerStarts;
+        // Timing hooks around Machine's steps. Every caller passes false (no trace), so nothing is
+        // measured.
+        public static void ProfilerStart(string pName, bool pTrace) { }
 
-        /// <summary>With pTrace, the matching ProfilerStop writes the elapsed time to Trace.</summary>
-        public static void ProfilerStart(string pName, bool pTrace)
-        {
-            if (fProfilerStarts == null)
-                fProfilerStarts = new Dictionary<string, Stack<KeyValuePair<long, bool>>>();
-            Stack<KeyValuePair<long, bool>> lStack;
-            if (!fProfilerStarts.TryGetValue(pName, out lStack))
-            {
-                lStack = new Stack<KeyValuePair<long, bool>>();
-                fProfilerStarts[pName] = lStack;
-            }
-            lStack.Push(new KeyValuePair<long, bool>(Stopwatch.GetTimestamp(), pTrace));
-        }
-
-        /// <summary>Closes the latest start of pName; a stop without a start does nothing.</summary>
-        public static void ProfilerStop(string pName)
-        {
-            Stack<KeyValuePair<long, bool>> lStack;
-            if (fProfilerStarts == null || !fProfilerStarts.TryGetValue(pName, out lStack) || lStack.Count == 0)
-                return;
-            KeyValuePair<long, bool> lStart = lStack.Pop();
-            if (lStart.Value)
-                Trace.WriteLine(pName + ": " + ((Stopwatch.GetTimestamp() - lStart.Key) * 1000.0 / Stopwatch.Frequency).ToString("0.###") + " ms");
-        }
-        #endregion
+        public static void ProfilerStop(string pName) { }
 
         /// <summary>
         /// The first departure of a finite subcontractor at or after pStartDate that falls in a
@@ -111,21 +85,15 @@ namespace BaseAlgorithm
 
         internal static void RegisterScheduledMachine(Machine pMachine)
         {
-            lock (fScheduledMachines)
-            {
-                fScheduledMachines.Remove(pMachine.SampleMachine);
-                fScheduledMachines.Add(pMachine.SampleMachine, pMachine);
-            }
+            fScheduledMachines.Remove(pMachine.SampleMachine);
+            fScheduledMachines.Add(pMachine.SampleMachine, pMachine);
         }
 
         private static List<OperationProdResourceMachineInfo> ScheduledItems(IMachine pMachine, OperationProdResourceMachineInfo pExclude)
         {
             Machine lMachine;
-            lock (fScheduledMachines)
-            {
-                if (pMachine == null || !fScheduledMachines.TryGetValue(pMachine, out lMachine))
-                    return new List<OperationProdResourceMachineInfo>();
-            }
+            if (pMachine == null || !fScheduledMachines.TryGetValue(pMachine, out lMachine))
+                return new List<OperationProdResourceMachineInfo>();
             return lMachine.ScheduledOperationProdResourceMachineInfos.Where(x => x != pExclude && x.CompletionTime > x.StartTime).ToList();
         }
 

@@ -6,7 +6,5 @@ namespace NetOpenX.Rest.Client.Model
     public class JLoginResult
     {
         public string access_token { get; set; }
-        public string token_type { get; set; }
-        public int expires_in { get; set; }
     }
 }

@@ -14,11 +14,10 @@ namespace NetOpenX.Rest.Client.Model
     }
 
     /// <summary>
-    /// One component line; OlcuBr is the ERP unit 1, 2 or 3 the quantity is given in.
+    /// One component line (lines are numbered in list order); OlcuBr is the ERP unit 1, 2 or 3 the quantity is given in.
     /// </summary>
     public class JReceteKalem
     {
-        public int Sira { get; set; }
         public string HamKodu { get; set; }
         public string HamYapKod { get; set; }
         public double Miktar { get; set; }
