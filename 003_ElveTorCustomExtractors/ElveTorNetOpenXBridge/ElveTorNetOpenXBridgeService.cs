@@ -10,12 +10,10 @@ namespace ElveTorNetOpenXBridge
 {
     /// <summary>
     /// Published by the bridge as a well-known singleton; holds the company connection of the ERP
-    /// client library. Remoting calls arrive on pool threads, so they are run one at a time, and the
-    /// lookup dialogs run on a thread of their own in a single-threaded apartment.
+    /// client library. The lookup dialogs run on a thread of their own in a single-threaded apartment.
     /// </summary>
     public class ElveTorNetOpenXBridgeService : MarshalByRefObject, IElveTorNetOpenXBridgeService
     {
-        private readonly object fKilit = new object();
         private SirketBaglantisi fSirket;
 
         /// <summary>
@@ -28,31 +26,25 @@ namespace ElveTorNetOpenXBridge
 
         public void NetsiseBaglan(int pDbType, string pDbName, string pNetsisUser, string pNetsisPassword, int pBranchCode)
         {
-            lock (fKilit)
+            fSirket = null;
+            try
             {
-                fSirket = null;
-                try
-                {
-                    // The library stand-in serves one kind of database, so pDbType and pBranchCode are not passed on.
-                    SirketBaglantisi lSirket = new SirketBaglantisi(pDbName, pNetsisUser);
-                    if (lSirket.Baglan(pNetsisPassword))
-                        fSirket = lSirket;
-                    else
-                        Console.Error.WriteLine("Netsis kullanıcı adı veya şifresi hatalı: " + pNetsisUser);
-                }
-                catch (Exception lEx)
-                {
-                    Console.Error.WriteLine("Netsise bağlanırken hata: " + lEx.Message);
-                }
+                // The library stand-in serves one kind of database, so pDbType and pBranchCode are not passed on.
+                SirketBaglantisi lSirket = new SirketBaglantisi(pDbName, pNetsisUser);
+                if (lSirket.Baglan(pNetsisPassword))
+                    fSirket = lSirket;
+                else
+                    Console.Error.WriteLine("Netsis kullanıcı adı veya şifresi hatalı: " + pNetsisUser);
+            }
+            catch (Exception lEx)
+            {
+                Console.Error.WriteLine("Netsise bağlanırken hata: " + lEx.Message);
             }
         }
 
         public bool Bagli()
         {
-            lock (fKilit)
-            {
-                return fSirket != null && fSirket.Bagli;
-            }
+            return fSirket != null && fSirket.Bagli;
         }
 
         public string StokRehberi()
@@ -108,22 +100,19 @@ namespace ElveTorNetOpenXBridge
         }
 
         /// <summary>
-        /// Runs one call at a time. Errors go back to the caller as plain exceptions with the
-        /// message, since the library's own exception types are not known to the add-in.
+        /// Errors go back to the caller as plain exceptions with the message, since the library's
+        /// own exception types are not known to the add-in.
         /// </summary>
         private string Calistir(Func<string> pIs)
         {
-            lock (fKilit)
+            try
             {
-                try
-                {
-                    return pIs();
-                }
-                catch (Exception lEx)
-                {
-                    Console.Error.WriteLine(lEx.Message);
-                    throw new Exception(lEx.Message);
-                }
+                return pIs();
+            }
+            catch (Exception lEx)
+            {
+                Console.Error.WriteLine(lEx.Message);
+                throw new Exception(lEx.Message);
             }
         }
 

@@ -119,12 +119,12 @@ namespace ElveTor.CustomExtractors
                 else
                 {
                     fExtractorSettingUI.Visible = false;
-                    // The main screen may sit in another extractor's control (it is a single
-                    // instance), so it is moved here before it is shown.
-                    if (LBOMMainUI.SingleInstance.Parent != this)
-                        Controls.Add(LBOMMainUI.SingleInstance);
                     LBOMMainUI.SingleInstance.BringToFront();
                     LBOMMainUI.SingleInstance.DoAfterLoadLoginUI(this, pSource);
+                    // The main screen's options are made anew on each load, so they are filled
+                    // from the node that is still selected.
+                    if (LBOMMainUI.SingleInstance.SelectedNode != null)
+                        fExtractorSettingUI.UpdateMainUIComponentsValues((LBONSemiComponent)LBOMMainUI.SingleInstance.SelectedNode.Tag);
                 }
             }
             catch (Exception ex)

@@ -9,10 +9,10 @@ namespace ElveTor.CustomExtractors
     {
         private static readonly ResourceManager fResourceManager = new ResourceManager(typeof(LBOMResourceHelper));
 
-        /// <summary>The text of the key, or the key itself when the table has no such key.</summary>
+        /// <summary>The text of the key.</summary>
         public static string GetString(string pKey)
         {
-            return fResourceManager.GetString(pKey) ?? pKey;
+            return fResourceManager.GetString(pKey);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ElveTor.CustomExtractors;
+using ElveTor.CustomExtractors.CustomControls;
 using ElveTor.CustomExtractors.NetsisBOM;
 using ElveTor.Interfaces;
 using ElveTor.Models;
@@ -193,6 +194,22 @@ namespace ElveTorCustomExtractors.Tests
             Assert.Equal("BYZ", Secenek("NBOMYapKod").Value);
             Assert.Equal(new[] { "AD", "KG" }, Secenek("NBOMNetsisOlcBr").OptionValueList.Take(2).Select(x => x.Title));
             Assert.Equal("Netsise aktarılacak miktar : " + LBOMUtils.OlcuBrStrAyarla(1), Secenek("NBOMNetsiseAkMik").Value);
+        }
+
+        [Fact]
+        public void AyarlardanDonus_SeciliDugumunKodunuGosterir_AlandanAyrilmakKoduKorur()
+        {
+            Baslat("Konveyor.SLDASM.json");
+            ReceteGetir();
+            TreeNode lMil = Agac.Nodes[0].Nodes[1];
+            Sec(lMil);
+
+            Cagir(Ana, "btnSettings_Click", null, EventArgs.Empty);
+            Baglan(false, "0", false);
+            TextBox lKod = Ana.Controls.Find("NBOMStokKodu", true).OfType<LBOMSettingOptionPanel>().Single().Controls.OfType<TextBox>().Single();
+            Assert.Equal("PARCA-002", lKod.Text);
+            typeof(Control).GetMethod("OnLeave", Gizli).Invoke(lKod, new object[] { EventArgs.Empty });
+            Assert.Equal("PARCA-002", Bilesen(lMil).StokKodu);
         }
 
         [Fact]

@@ -119,29 +119,6 @@ namespace ElveTor.CustomExtractors.CustomControls
                 lSecenek.PropertyChanged += SecenekDegisti;
         }
 
-        private void BaglantilariKopar()
-        {
-            INotifyPropertyChanged lSecenek = fSettingOption as INotifyPropertyChanged;
-            if (lSecenek != null)
-                lSecenek.PropertyChanged -= SecenekDegisti;
-            foreach (ILBOMSettingOptionValue lSov in fSettingOption.OptionValueList)
-            {
-                INotifyPropertyChanged lBildiren = lSov as INotifyPropertyChanged;
-                if (lBildiren != null)
-                    lBildiren.PropertyChanged -= SecenekBasligiDegisti;
-            }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                BaglantilariKopar();
-                fToolTip.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         private void SadeceRakam(object sender, KeyPressEventArgs e)
         {
             if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar))

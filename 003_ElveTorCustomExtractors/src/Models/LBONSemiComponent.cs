@@ -60,9 +60,8 @@ namespace ElveTor.Models
             fNameSldWOlcBr = pNameSldWOlcBr;
             fNameERPOlcBr = pNameERPOlcBr;
             fNameBilAciklama = pNameBilAciklama;
-            if (pMainOptions != null)
-                foreach (ILBOMSettingOption lSo in pMainOptions)
-                    fDigerDegerler[lSo.Name] = lSo.Value ?? "";
+            foreach (ILBOMSettingOption lSo in pMainOptions)
+                fDigerDegerler[lSo.Name] = lSo.Value;
         }
 
         public string this[string pOptionName]

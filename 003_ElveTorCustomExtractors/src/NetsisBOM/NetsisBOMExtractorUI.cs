@@ -65,8 +65,6 @@ namespace ElveTor.CustomExtractors.NetsisBOM
 
         protected override JArray SorguCalistir(string pSql)
         {
-            if (fRestClient == null)
-                throw (new Exception("Netsis bağlantısı kurulmamış"));
             return fRestClient.Query(pSql);
         }
 
@@ -79,9 +77,6 @@ namespace ElveTor.CustomExtractors.NetsisBOM
             try
             {
                 LBOMLogHelper.WriteLog(pMamul.StokKodu + " stok kodunun reçetesi kaydediliyor", false);
-
-                if (fRestClient == null)
-                    throw (new Exception("Netsis bağlantısı kurulmamış"));
 
                 JRecete lRecete = new JRecete();
                 lRecete.MamulKodu = pMamul.StokKodu;

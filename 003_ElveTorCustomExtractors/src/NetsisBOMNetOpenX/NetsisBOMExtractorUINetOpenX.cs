@@ -76,8 +76,6 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         /// </summary>
         protected override JArray SorguCalistir(string pSql)
         {
-            if (Bridge == null)
-                throw new Exception("NetOpenX köprüsüne bağlanılmadı");
             return JArray.Parse(Bridge.SorguCalistir(pSql));
         }
 

@@ -22,7 +22,7 @@ namespace ElveTor.Utils
             lSo.GroupCode = pGroupCode;
             lSo.Name = pName;
             lSo.Title = pTitle;
-            lSo.Value = pDefaultValue ?? "";
+            lSo.Value = pDefaultValue;
             lSo.ValueType = pValueType;
             pList.Add(lSo);
             return lSo;
@@ -61,14 +61,13 @@ namespace ElveTor.Utils
         }
 
         /// <summary>
-        /// The option's Value, or pDefault when the list is null or the option is missing or
-        /// empty. Never null.
+        /// The option's Value, or pDefault when the option is missing or empty.
         /// </summary>
         public static string GetOptionValue(List<ILBOMSettingOption> pList, string pName, string pDefault = "")
         {
-            ILBOMSettingOption lSo = pList?.FirstOrDefault(x => x.Name == pName);
+            ILBOMSettingOption lSo = pList.FirstOrDefault(x => x.Name == pName);
             if (lSo == null || string.IsNullOrEmpty(lSo.Value))
-                return pDefault ?? "";
+                return pDefault;
             return lSo.Value;
         }
 
@@ -84,7 +83,7 @@ namespace ElveTor.Utils
         /// </summary>
         public static string Trnk(string pDeger)
         {
-            return "'" + (pDeger ?? "").Replace("'", "''") + "'";
+            return "'" + pDeger.Replace("'", "''") + "'";
         }
 
         /// <summary>
@@ -106,11 +105,9 @@ namespace ElveTor.Utils
             return pMiktar.ToString("0.####");
         }
 
-        /// <summary>The token's text; "" for a missing or null token.</summary>
+        /// <summary>The token's text; "" for a null value.</summary>
         public static string GetStringValue(JToken pToken)
         {
-            if (pToken == null || pToken.Type == JTokenType.Null)
-                return "";
             return pToken.ToString();
         }
     }
