@@ -16,11 +16,12 @@ namespace BaseAlgorithm.Tests
                 Op(lM1, 40, "IE-2", pDueDay: 2, pSetupSeconds: 1200, pPriority: 3),
                 Op(lM1, 20, "IE-3", pDueDay: 4, pSetupSeconds: 300, pPriority: 1),
             };
-            string[] lCode1 = { "B", "A", "C" }, lCode5 = { "Z", "X", "Y" };
+            string[] lCode1 = { "B", "A", "C" }, lCode5 = { "Z", "X", "Y" }, lField1 = { "2", "10", "9" };
             for (int i = 0; i < 3; i++)
             {
                 ((Product)lOps[i].Job.Product).Code1 = lCode1[i];
                 ((Product)lOps[i].Job.Product).Code5 = lCode5[i];
+                ((UserDefinedFieldList)lOps[i].Job.Product.UserDefinedFields).Add(new UserDefinedField { ValueType = TUserDefinedValueType.uvtNumeric, Value = lField1[i] });
             }
             return Candidates(new Machine(Data(), lM1), lOps);
         }
@@ -35,6 +36,7 @@ namespace BaseAlgorithm.Tests
         [InlineData(TAlgorithmSortType.alPRODORPRIASC, "IE-3 IE-1 IE-2")]
         [InlineData(TAlgorithmSortType.alItemCode1ASC, "IE-2 IE-1 IE-3")]
         [InlineData(TAlgorithmSortType.alItemCode5ASC, "IE-2 IE-3 IE-1")]
+        [InlineData(TAlgorithmSortType.alItemUserDefField1DESC, "IE-2 IE-3 IE-1")]
         public void Sort_ByDispatchRule(TAlgorithmSortType pRule, string pExpected)
         {
             var lItems = ThreeCandidates();

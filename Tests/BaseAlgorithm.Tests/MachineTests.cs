@@ -94,6 +94,35 @@ namespace BaseAlgorithm.Tests
             Assert.Null(lMachine.GetScheduledOperationProdResourceMachineInfoAt(lFirst.CompletionTime));
         }
 
+        [Fact]
+        public void FixedOperation_DoesNotStartBeforeItsFixedTime()
+        {
+            PlantMachine lM1 = Mach("M1");
+            Machine lMachine = new Machine(Data(), lM1);
+            PlantOperation lOp = Op(lM1, 20, "IE-1");
+            Operation lFixed = new Operation(lOp) { isFixed = true };
+            lFixed.fixMachineStartTime["M1"] = At(3, 8);
+            lMachine.AddOperationProdResourceMachineInfoList(new Job(lOp.Job), lFixed, lM1);
+            var lItems = Candidates(lMachine, Op(lM1, 10, "IE-2"));
+            Schedule(lMachine, lItems[1]);
+            Assert.Equal(At(3, 8), lItems[0].StartTime);
+        }
+
+        [Fact]
+        public void Boiler_WindowIsTheBatchRunNotItsSetup()
+        {
+            PlantMachine lB1 = Mach("B1", TMachineType.mtBoiler, 120, 50);
+            Machine lMachine = new Machine(Data(), lB1);
+            var lItems = Candidates(lMachine, Op(lB1, 30, "IE-1", pSetupSeconds: 600), Op(lB1, 40, "IE-2"));
+
+            Schedule(lMachine, lItems[0]);
+            var lWindow = lMachine.BoilerStartEndDateList.Single();
+            Assert.Equal(new[] { At(0, 8 + 1 / 6.0), At(0, 10 + 1 / 6.0) }, new[] { lWindow.StartDate, lWindow.EndDate });
+            Assert.Equal(new[] { At(0, 8), At(0, 10 + 1 / 6.0) }, new[] { lItems[0].StartTime, lItems[0].CompletionTime });
+            lMachine.availableTime = At(0, 8);
+            Assert.Equal(lWindow.StartDate, lItems[1].StartTime);
+        }
+
         [Theory]
         [InlineData(false, 10)]
         [InlineData(true, 8)]

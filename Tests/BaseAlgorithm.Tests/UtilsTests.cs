@@ -143,6 +143,18 @@ namespace BaseAlgorithm.Tests
         }
 
         [Fact]
+        public void JobList_ContainsUnScheduledJob()
+        {
+            PlantMachine lM1 = Mach("M1");
+            PlantOperation lOp = Op(lM1, 10);
+            JobList lJobs = new JobList();
+            lJobs.Add(lOp.Job);
+            Assert.True(lJobs.ContainsUnScheduledJob());
+            lOp.SimpleSchedule(lM1, At(0, 8));
+            Assert.False(lJobs.ContainsUnScheduledJob());
+        }
+
+        [Fact]
         public void PreRequirements_LaterOperationWaitsForPrevious()
         {
             PlantMachine lM1 = Mach("M1");

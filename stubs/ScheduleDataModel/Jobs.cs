@@ -1,11 +1,43 @@
-// Stand-in for the scheduling host's jobs: work orders with their operations, prerequisites,
-// candidate supplier jobs and the records of material one job takes from another.
+// Stand-in for the scheduling host's jobs: the job list of a run, work orders with their
+// operations, prerequisites, candidate supplier jobs, the records of material one job takes from
+// another, and the operations edited by hand.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace ScheduleDataModel
 {
+    /// <summary>
+    /// The jobs of a run. Sort orders them by delivery date, by run time (each operation's quantity
+    /// at its first machine's RunTime per ProductionQuantity), or by run time times the order's
+    /// priority number (priority 1 weighs most).
+    /// </summary>
+    public class JobList : ItemList<IJob>, IJobList
+    {
+        public int JobCount { get { return Items.Count; } }
+        public IJob GetJob(int index) { return Get(index); }
+
+        public void Sort(TJobSortCriteria criteria)
+        {
+            List<IJob> sorted = criteria == TJobSortCriteria.jscDeliveryDate ? Items.OrderBy(x => x.ProductionOrder.DeliveryDate).ToList()
+                : Items.OrderBy(x => RunSeconds(x) * (criteria == TJobSortCriteria.jscWeightedRunTime ? x.ProductionOrder.Priority : 1)).ToList();
+            Items.Clear();
+            Items.AddRange(sorted);
+        }
+
+        private static double RunSeconds(IJob job)
+        {
+            double seconds = 0;
+            foreach (IOperation o in ((OperationList)job.OperationList).Items)
+            {
+                IMachine m = o.MachineList.GetMachine(0);
+                if (m != null)
+                    seconds += o.OperationQuantity / m.ProductionQuantity * m.RunTime * (m.RunTimeUnit == TTimeUnit.tuHour ? 3600 : m.RunTimeUnit == TTimeUnit.tuMinute ? 60 : 1);
+            }
+            return seconds;
+        }
+    }
+
     public class PlantJob : IJob
     {
         public IProduct Product { get; set; }
@@ -32,7 +64,7 @@ namespace ScheduleDataModel
         }
     }
 
-    public class PlantOperation : IOperation
+    public class PlantOperation : IOperation, IEditedOperation
     {
         public string Code { get; set; }
         public int JobIndex { get; set; }
@@ -96,6 +128,12 @@ namespace ScheduleDataModel
     {
         public int OperationCount { get { return Items.Count; } }
         public IOperation GetOperation(int index) { return Get(index); }
+    }
+
+    public class EditedOperationList : ItemList<IEditedOperation>, IEditedOperationList
+    {
+        public int EditedOperationCount { get { return Items.Count; } }
+        public IEditedOperation GetEditedOperation(int index) { return Get(index); }
     }
 
     public class ScheduledMachineCodeList : ItemList<string>, IScheduledMachineCodeList

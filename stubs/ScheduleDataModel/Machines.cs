@@ -1,5 +1,5 @@
 // Stand-in for the scheduling host's machines: type, run and cycle times, batch size, calendar,
-// resource sets and the weekly departures of a subcontractor.
+// resource sets, the weekly departures of a subcontractor, and their work centers.
 using System;
 using System.Linq;
 using DMInputParser;
@@ -74,6 +74,13 @@ namespace ScheduleDataModel
     {
         public string Code { get; set; }
         public MachineType MachineType { get; set; }
+    }
+
+    /// <summary>A work center; a flow-shop one names the machine its flow starts on.</summary>
+    public class WorkCenter : IWorkCenter
+    {
+        public bool FlowShopWorkCenter { get; set; }
+        public string FlowShopStartMachineCode { get; set; }
     }
 
     public class MachineList : ItemList<IMachine>, IMachineList

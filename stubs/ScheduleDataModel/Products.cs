@@ -47,6 +47,13 @@ namespace ScheduleDataModel
         }
     }
 
+    /// <summary>One user field of a product: a number (the first 8) or a text (the next 8), kept as text.</summary>
+    public class UserDefinedField : IUserDefinedField
+    {
+        public TUserDefinedValueType ValueType { get; set; }
+        public string Value { get; set; }
+    }
+
     public class UserDefinedFieldList : ItemList<IUserDefinedField>, IUserDefinedFieldList
     {
         public IUserDefinedField GetUserDefinedField(int index) { return Get(index); }

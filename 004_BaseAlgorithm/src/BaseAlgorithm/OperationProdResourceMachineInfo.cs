@@ -70,6 +70,9 @@ namespace BaseAlgorithm
             if (fScheduled)
                 return;
             StartTime = MinStartTimeForMachineAvailablity.Value;
+            // A fixed operation does not start before its fixed time on this machine.
+            if (Operation.isFixed && StartTime < Operation.fixMachineStartTime[MachineItem.MachineItem.Code])
+                StartTime = Operation.fixMachineStartTime[MachineItem.MachineItem.Code];
             SetupTimeAsMilliSecond = CalculateSetupTime();
         }
 
@@ -106,6 +109,9 @@ namespace BaseAlgorithm
                 }
                 StartTime = MyList.Min(x => x.StartDate);
                 CompletionTime = MyList.Max(x => x.EndDate);
+                // A boiler's windows are its batch runs, so it keeps only the run records.
+                if (lMachine.Type == TMachineType.mtBoiler)
+                    MyList = MyList.Where(x => x.ScheduleInfoType == TScheduleInfoType.sitSchedule).ToList();
                 fScheduled = true;
                 if (fAvailableMachine != null)
                 {
