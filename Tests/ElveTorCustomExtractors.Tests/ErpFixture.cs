@@ -5,7 +5,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Windows.Forms;
 using ElveTor.CustomExtractors;
+using ElveTor.CustomExtractors.CustomControls;
 using ElveTor.CustomExtractors.NetsisBOM;
 using ElveTor.Interfaces;
 using ErpRestServer;
@@ -69,6 +71,18 @@ namespace ElveTorCustomExtractors.Tests
             var lListe = (List<ILBOMSettingOption>)typeof(BaseBOMSettingUI)
                 .GetField("fSettingOptionList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pExtractor.ExtractorSettingUI);
             return lListe.Single(x => x.Name == pAd);
+        }
+
+        /// <summary>The editor of an option (or of a match row) on a screen.</summary>
+        public static T Editor<T>(Control pUI, string pAd) where T : Control
+        {
+            return pUI.Controls.Find(pAd, true).OfType<LBOMSettingOptionPanel>().Single().Controls.OfType<T>().Single();
+        }
+
+        /// <summary>Leaves the editor as the focus moving away would.</summary>
+        public static void Ayril(Control pEditor)
+        {
+            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pEditor, new object[] { EventArgs.Empty });
         }
 
         /// <summary>Types a CAD property name on the match screen row of a candidate.</summary>

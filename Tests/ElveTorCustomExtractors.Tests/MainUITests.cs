@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ElveTor.CustomExtractors;
-using ElveTor.CustomExtractors.CustomControls;
 using ElveTor.CustomExtractors.NetsisBOM;
 using ElveTor.Interfaces;
 using ElveTor.Models;
@@ -206,9 +205,9 @@ namespace ElveTorCustomExtractors.Tests
 
             Cagir(Ana, "btnSettings_Click", null, EventArgs.Empty);
             Baglan(false, "0", false);
-            TextBox lKod = Ana.Controls.Find("NBOMStokKodu", true).OfType<LBOMSettingOptionPanel>().Single().Controls.OfType<TextBox>().Single();
+            TextBox lKod = ErpFixture.Editor<TextBox>(Ana, "NBOMStokKodu");
             Assert.Equal("PARCA-002", lKod.Text);
-            typeof(Control).GetMethod("OnLeave", Gizli).Invoke(lKod, new object[] { EventArgs.Empty });
+            ErpFixture.Ayril(lKod);
             Assert.Equal("PARCA-002", Bilesen(lMil).StokKodu);
         }
 

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ElveTor.CustomExtractors;
-using ElveTor.CustomExtractors.CustomControls;
 using ElveTor.CustomExtractors.NetsisBOM;
 using ElveTor.Interfaces;
 using ElveTor.Utils;
@@ -32,21 +30,8 @@ namespace ElveTorCustomExtractors.Tests
             LBOMLogHelper.LogAktif = false;
         }
 
-        /// <summary>The editor panel of an option (or of a match row) on the settings screen.</summary>
-        private static LBOMSettingOptionPanel Panel(Control pUI, string pAd)
-        {
-            return pUI.Controls.Find(pAd, true).OfType<LBOMSettingOptionPanel>().Single();
-        }
-
-        private static T Editor<T>(Control pUI, string pAd) where T : Control
-        {
-            return Panel(pUI, pAd).Controls.OfType<T>().Single();
-        }
-
-        private static void Ayril(Control pEditor)
-        {
-            typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pEditor, new object[] { EventArgs.Empty });
-        }
+        private static T Editor<T>(Control pUI, string pAd) where T : Control => ErpFixture.Editor<T>(pUI, pAd);
+        private static void Ayril(Control pEditor) => ErpFixture.Ayril(pEditor);
 
         [Fact]
         public void Ayarlar_ve_eslestirmeler_yeniden_acilista_geri_gelir()
