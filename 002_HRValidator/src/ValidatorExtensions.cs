@@ -37,8 +37,8 @@ namespace HR.Validator
 
         private static bool ValidateTcIdentity(string identityNo)
         {
-            // Exactly eleven ASCII digits, so each Substring below yields one digit.
-            Regex regex = new Regex(@"^[0-9]{11}$");
+            // Eleven ASCII digits, the first not zero, so each Substring below yields one digit.
+            Regex regex = new Regex(@"^[1-9][0-9]{10}$");
 
             if (!regex.IsMatch(identityNo))
                 return false;

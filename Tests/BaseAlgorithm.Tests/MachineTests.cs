@@ -42,6 +42,19 @@ namespace BaseAlgorithm.Tests
             Assert.Equal(new[] { "A1B2", "C1B2" }, lItems.Select(x => string.Concat(x.ProdResourceItems.Select(p => p.ProdResourceCode + p.RequiredProdResourceCount))));
         }
 
+        [Fact]
+        public void ResourceShortage_InMiddlePair_LeavesNoCandidate()
+        {
+            // Pairs 1 and 2 together need two B of one; pair 3 must not start the candidates again.
+            PlantMachine lM1 = Mach("M1");
+            PlantOperation lOp = Op(lM1, 20);
+            AddSet(lOp, 1, Pair(1, R("B", 1)), Pair(1, R("B", 1)), Pair(1, R("A", 1)));
+            Utility.ProdResourceControl = true;
+
+            BaseAlgorithmException lEx = Assert.Throws<BaseAlgorithmException>(() => Candidates(new Machine(Data(), lM1), lOp));
+            Assert.Contains("kaynağının miktarı ihtiyaç miktarından azdır", lEx.InnerException.InnerException.Message);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

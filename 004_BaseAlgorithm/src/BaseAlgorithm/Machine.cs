@@ -454,9 +454,9 @@ namespace BaseAlgorithm
                     foreach (List<List<ProdResourceClass>> item in ListOfList)
                     {
 
-                        // The first pair seeds the candidates. An empty ListOfList returns an
-                        // empty list.
-                        if (currentOprmiList.Count == 0)
+                        // The first pair seeds the candidates; a later round that keeps none
+                        // leaves none. An empty ListOfList returns an empty list.
+                        if (item == ListOfList[0])
                         {
                             foreach (List<ProdResourceClass> tmpProdResList in item)
                             {

@@ -1242,8 +1242,6 @@ namespace BaseAlgorithm
         private static void FindUsableCandidateJobList(ICandidateJobList CandidateJobList, ref double RequirementQuantity)
         {
 
-            // Any exception ends the search and leaves RequirementQuantity as reduced so far.
-            // Nothing is reported to the caller.
             try
             {
 
@@ -1301,7 +1299,9 @@ namespace BaseAlgorithm
                 }
 
             }
-            catch (Exception) {
+            catch (Exception e)
+            {
+                throw new BaseAlgorithmException("Aday iş emirlerinden kullanılabilir miktarın bulunması işleminde hata", "FindUsableCandidateJobList", e);
             }
         }
 
@@ -2932,9 +2932,9 @@ namespace BaseAlgorithm
                             }
                             else
                             {
-                                // Widens the item's start to the earliest UAK record.
+                                // Widens the item to the earliest start and latest end of the UAK records.
                                 item.StartDate = item.StartDate > scheduleInfo.StartDate ? scheduleInfo.StartDate : item.StartDate;
-                                item.EndDate = item.EndDate < scheduleInfo.StartDate ? scheduleInfo.EndDate : item.EndDate;
+                                item.EndDate = item.EndDate < scheduleInfo.EndDate ? scheduleInfo.EndDate : item.EndDate;
                             }
                         }
                     }
