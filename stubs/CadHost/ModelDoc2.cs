@@ -19,7 +19,8 @@ namespace SolidWorks.Interop.sldworks
         {
             fFile = pFile;
             fFolder = pFolder;
-            fPathName = Path.Combine(pFolder, pFile.Path ?? "");
+            // A model without a path is a new document not yet saved, whose path is empty.
+            fPathName = pFile.Path == null ? "" : Path.Combine(pFolder, pFile.Path);
             FeatureManager = new FeatureManager(this);
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's document files: the JSON model file the stand-in opens.
 // {
-//   "Path": "Konveyor.SLDASM",              document path, relative to this file's folder
+//   "Path": "Konveyor.SLDASM",              document path, relative to this file's folder; none for a new, unsaved document
 //   "ActiveConfiguration": "Default",
 //   "Configurations": [ { "Name": "Default", "Material": null,
 //                         "CustomProperties": { "StokKodu": "MAMUL-001" } } ],
