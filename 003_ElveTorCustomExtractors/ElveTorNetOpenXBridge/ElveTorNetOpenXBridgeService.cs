@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -59,13 +58,7 @@ namespace ElveTorNetOpenXBridge
 
         public string SorguCalistir(string pSql)
         {
-            return Calistir(() =>
-            {
-                DataTable lTablo = Sirket.SorguCalistir(pSql);
-                foreach (DataColumn lCol in lTablo.Columns)
-                    lCol.ColumnName = lCol.ColumnName.ToUpperInvariant();
-                return JsonConvert.SerializeObject(lTablo);
-            });
+            return Calistir(() => JsonConvert.SerializeObject(Sirket.SorguCalistir(pSql)));
         }
 
         public void ReceteKaydet(string pMamulKodu, string pMamulYapKod, string pBilesenlerJson)

@@ -115,9 +115,11 @@ namespace ElveTor.CustomExtractors
 
         private void ClearMainUI(Models.TLoadUISource pLoadUISource)
         {
-            // The setting panels are always rebuilt, so they never pile up across loads. The tree
-            // is cleared only on a load from login, so coming back from the settings screen keeps
-            // the tree already built.
+            // The setting panels are always rebuilt, and the old ones disposed, so they never pile
+            // up across loads. The tree is cleared only on a load from login, so coming back from
+            // the settings screen keeps the tree already built.
+            for (int i = pnlMove.Controls.Count - 1; i >= 0; i--)
+                pnlMove.Controls[i].Dispose();
             pnlMove.Controls.Clear();
 
             if (pLoadUISource == Models.TLoadUISource.lusLogin)
@@ -575,10 +577,10 @@ namespace ElveTor.CustomExtractors
 
         private string getFileExt(ModelDoc2 swModel)
         {
-            // Takes the last seven characters, upper-cased, so a path ending in "Body.sldasm"
-            // gives ".SLDASM" and one ending in "Plate.SLDPRT" gives ".SLDPRT". The path must be
-            // at least seven characters long.
-            return swModel.GetPathName().Substring((swModel.GetPathName()).Length - 7).ToUpper();
+            // The extension, upper-cased, so a path ending in "Body.sldasm" gives ".SLDASM" and
+            // one ending in "Plate.SLDPRT" gives ".SLDPRT". A new document not yet saved has an
+            // empty path and gives "".
+            return System.IO.Path.GetExtension(swModel.GetPathName()).ToUpper();
         }
 
         private void StokKoduDoldur()
@@ -756,7 +758,7 @@ namespace ElveTor.CustomExtractors
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 4;
+                            tmpBilesen.OlcuBrNet = 5;
                             tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
                         }
                         break;
@@ -772,7 +774,7 @@ namespace ElveTor.CustomExtractors
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 3;
+                            tmpBilesen.OlcuBrNet = 6;
                             tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
                         }
                         break;
@@ -786,7 +788,7 @@ namespace ElveTor.CustomExtractors
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 4;
+                            tmpBilesen.OlcuBrNet = 7;
                             tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
                         }
                         break;
@@ -800,7 +802,7 @@ namespace ElveTor.CustomExtractors
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 4;
+                            tmpBilesen.OlcuBrNet = 8;
                             tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
                         }
                         break;

@@ -163,7 +163,7 @@ namespace ElveTorCustomExtractors.Tests
 
             Assert.Equal("PARCA-001", Secenek("NBOMXStokKodu").Value);
             Assert.Equal(new[] { "AD", "KG", "M2" }, Secenek("NBOMXNetsisOlcBr").OptionValueList.Select(x => x.Title));
-            // The ratios come from the bridge's upper-case keys: two plates, in kg (PAY_1 1, PAYDA_1 2.4).
+            // The ratios come under the select list's lower-case names: two plates, in kg (pay_1 1, payda_1 2.4).
             Yaz("NBOMXNetsisOlcBr", "1");
             Assert.Equal(2 * 2.4, Bilesen(lLevha).Miktar, 6);
             Assert.Equal("Netsise aktarılacak miktar : " + LBOMUtils.OlcuBrStrAyarla(4.8), Secenek("NBOMXNetsiseAkMik").Value);

@@ -144,6 +144,15 @@ namespace ElveTorCustomExtractors.Tests
             Assert.Equal("PARCA-001", Agac.Nodes[0].Text);
             Assert.Empty(Agac.Nodes[0].Nodes);
             Assert.Equal("H", Bilesen(Agac.Nodes[0]).Tip);
+
+            // A new part not yet saved has an empty path.
+            fApp.UnloadAddIn();
+            string lYeni = Path.Combine(Path.GetTempPath(), "YeniParca-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(lYeni, File.ReadAllText(ModelYolu("YanLevha.SLDPRT.json")).Replace("\"Path\": \"YanLevha.SLDPRT\",", ""));
+            Baslat(lYeni);
+            File.Delete(lYeni);
+            ReceteGetir();
+            Assert.Equal("PARCA-001", Agac.Nodes.Cast<TreeNode>().Single().Text);
         }
 
         [Fact]

@@ -146,10 +146,10 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                 if (lServisPort != string.Empty && lDbName != string.Empty &&
                     lNetsisUserName != string.Empty && lNetsisUserPassword != string.Empty)
                 {
-                    // The bridge is started only once per extractor UI. Later validations reuse
-                    // the running process and only repeat the connect call with the current
-                    // values.
-                    if (fNetsisBOMExtractorUI.BridgeProcess == null)
+                    // The bridge is started once per extractor UI, and again when it has exited.
+                    // Later validations reuse the running process and only repeat the connect
+                    // call with the current values.
+                    if (fNetsisBOMExtractorUI.BridgeProcess == null || fNetsisBOMExtractorUI.BridgeProcess.HasExited)
                     {
                         ProcessStartInfo pi = new ProcessStartInfo();
                         pi.CreateNoWindow = true;
@@ -518,10 +518,10 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                     lOlcuBr.OlcuBr1 = LBOMUtils.GetStringValue(dt1[0].GetValue("OLCU_BR1"));
                     lOlcuBr.OlcuBr2 = LBOMUtils.GetStringValue(dt1[0].GetValue("OLCU_BR2"));
                     lOlcuBr.OlcuBr3 = LBOMUtils.GetStringValue(dt1[0].GetValue("OLCU_BR3"));
-                    lOlcuBr.pay_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAY_1")), 0);
-                    lOlcuBr.payda_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAYDA_1")), 0);
-                    lOlcuBr.pay2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAY2")), 0);
-                    lOlcuBr.payda2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAYDA2")), 0);
+                    lOlcuBr.pay_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAY_1", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.payda_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAYDA_1", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.pay2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAY2", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.payda2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAYDA2", StringComparison.OrdinalIgnoreCase)), 0);
                 }
                 else
                 {
