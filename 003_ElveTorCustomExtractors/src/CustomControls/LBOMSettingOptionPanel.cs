@@ -119,6 +119,13 @@ namespace ElveTor.CustomExtractors.CustomControls
                 lSecenek.PropertyChanged += SecenekDegisti;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                fToolTip.Dispose();
+            base.Dispose(disposing);
+        }
+
         private void SadeceRakam(object sender, KeyPressEventArgs e)
         {
             if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar))
