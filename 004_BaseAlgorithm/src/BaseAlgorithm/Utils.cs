@@ -129,7 +129,7 @@ namespace BaseAlgorithm
         /// </summary>
         public static double ConvertTimeToMilliSecond(double Time, TTimeUnit TimeUnit)
         {
-            return Math.Round(ConvertTimeToSecond(Time, TimeUnit) * 1000);
+            return Math.Round(ConvertTimeToSecond(Time, TimeUnit) * Utility.MSecsPerSec);
         }
 
         /// <summary>
@@ -153,15 +153,11 @@ namespace BaseAlgorithm
 
         public static double GetJobOperationRunTimeOfSecondpartofCountinouosMachineForQuantityAsMilliSeconds(IJob Job, IOperation jobOperation, IMachine machine, double quantity)
         {
-            double result = 0;
-
-
             IProduct product = GetProduct(Job);
 
             // Only the cycle time counts here. Example: 5 units at a 1 min cycle give 300000 ms,
             // with no first-piece run time.
-            result = quantity * ConvertTimeToMilliSecond(machine.CycleTime, machine.CycleTimeUnit);
-            return result;
+            return quantity * ConvertTimeToMilliSecond(machine.CycleTime, machine.CycleTimeUnit);
         }
 
         public static double GetJobOperationRunTimeForQuantityAsMilliSeconds(IJob Job, IOperation jobOperation, IMachine machine, double quantity)
@@ -187,8 +183,7 @@ namespace BaseAlgorithm
             // under this method's message.
             try
             {
-                double result = 0;
-                double runTimeWithoutConversion;
+                double productionQuantityAsQuUnit1;
                 double runTime;
 
                 if (product != null)
@@ -249,12 +244,12 @@ namespace BaseAlgorithm
 
                             // For a finite subcontractor, ProductionQuantity is taken as units per
                             // 24 hours.
-                            runTimeWithoutConversion = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                            if (runTimeWithoutConversion > 0)
+                            productionQuantityAsQuUnit1 = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                            if (productionQuantityAsQuUnit1 > 0)
                             {
                                 // This is seconds per unit. Example: 480 per day gives 86400 / 480
                                 // = 180 s, so 10 units take 1800000 ms.
-                                runTime = 24 * 60 * 60 / runTimeWithoutConversion;
+                                runTime = 24 * 60 * 60 / productionQuantityAsQuUnit1;
                                 return Math.Round(ConvertTimeToMilliSecond(runTime, TTimeUnit.tuSecond) * quantity);
                             }
                             else
@@ -268,21 +263,19 @@ namespace BaseAlgorithm
                             // Bu makine tipleri de sınırlı kapasite tipleri olduğu için Operation'ın yolladığının aksine
                             // birim cinsimiz üzerinden hesaplama yapıyoruz.
 
-                            result = ((Utils.ConvertTimeToMilliSecond(machine.RunTime, machine.RunTimeUnit)) + ((quantity - 1) * (Utils.ConvertTimeToMilliSecond(machine.CycleTime, machine.CycleTimeUnit))));
-
-                            return result;
+                            return ((Utils.ConvertTimeToMilliSecond(machine.RunTime, machine.RunTimeUnit)) + ((quantity - 1) * (Utils.ConvertTimeToMilliSecond(machine.CycleTime, machine.CycleTimeUnit))));
                         case TMachineType.mtOven:
                         case TMachineType.mtBoiler:
                             {
-                                runTimeWithoutConversion = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                                if (runTimeWithoutConversion > 0)
+                                productionQuantityAsQuUnit1 = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                                if (productionQuantityAsQuUnit1 > 0)
                                 {
                                     // Ovens and boilers run whole batches of ProductionQuantity.
                                     // Example: 100 units at 40 per batch give ceiling(2.5) = 3
                                     // runs of RunTime.
-                                    double div = Math.Ceiling(quantity / runTimeWithoutConversion);
+                                    double batchCount = Math.Ceiling(quantity / productionQuantityAsQuUnit1);
 
-                                    runTime = Utils.ConvertTimeToMilliSecond(machine.RunTime, machine.RunTimeUnit) * div ;
+                                    runTime = Utils.ConvertTimeToMilliSecond(machine.RunTime, machine.RunTimeUnit) * batchCount ;
 
                                     return runTime;
                                 }
@@ -292,14 +285,14 @@ namespace BaseAlgorithm
                             
 
                         case TMachineType.mtMultipleProcessor:
-                            runTimeWithoutConversion = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                            if (runTimeWithoutConversion > 0)
+                            productionQuantityAsQuUnit1 = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                            if (productionQuantityAsQuUnit1 > 0)
                             {
                                 // RunTime covers ProductionQuantity units, and the per-unit time
                                 // is then split across processors. Example: 2 h per 10 units is
                                 // 0.2 h, or 720000 ms per unit, so 50 units on 4 processors take
                                 // 9000000 ms.
-                                runTime = (machine.RunTime / runTimeWithoutConversion);
+                                runTime = (machine.RunTime / productionQuantityAsQuUnit1);
                                 if (machine.ProcessorCount > 0)
                                     return Math.Round(ConvertTimeToMilliSecond(runTime, machine.RunTimeUnit) * quantity / machine.ProcessorCount);
                                 else
@@ -310,12 +303,12 @@ namespace BaseAlgorithm
                         case TMachineType.mtManuelAssembly:
                             {
 
-                                runTimeWithoutConversion = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                                if (runTimeWithoutConversion > 0)
+                                productionQuantityAsQuUnit1 = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                                if (productionQuantityAsQuUnit1 > 0)
                                 {
                                     // Same rule as for multiple processors. Here ProcessorCount is
                                     // the number of resources used.
-                                    runTime = (machine.RunTime / runTimeWithoutConversion);
+                                    runTime = (machine.RunTime / productionQuantityAsQuUnit1);
                                     if (machine.ProcessorCount > 0)
                                         return Math.Round(ConvertTimeToMilliSecond(runTime, machine.RunTimeUnit) * quantity / machine.ProcessorCount);
                                     else
@@ -325,12 +318,12 @@ namespace BaseAlgorithm
                                     throw new BaseAlgorithmException(product.Code + " ürününün " + machine.MachineInfo.Code + " makinesindeki üretim miktarı 0!", "GetJobOperationRunTimeForQuantityAsMilliSeconds");
                             }
                         default:
-                            runTimeWithoutConversion = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                            if (runTimeWithoutConversion > 0)
+                            productionQuantityAsQuUnit1 = Utils.ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                            if (productionQuantityAsQuUnit1 > 0)
                             {
                                 // The per-unit time is RunTime / ProductionQuantity, multiplied by
                                 // quantity and rounded to whole milliseconds.
-                                runTime = (machine.RunTime / runTimeWithoutConversion);
+                                runTime = (machine.RunTime / productionQuantityAsQuUnit1);
                                 return Math.Round(ConvertTimeToMilliSecond(runTime, machine.RunTimeUnit) * quantity);
                             }
                             else
@@ -392,7 +385,7 @@ namespace BaseAlgorithm
             IJobScheduleInfo result = null;
             try
             {
-                DateTime maxTime = DateTime.MaxValue;
+                DateTime minTime = DateTime.MaxValue;
 
 
                 for (int i = 0; i < list.JobScheduleInfoCount; i++)
@@ -400,13 +393,13 @@ namespace BaseAlgorithm
                     IJobScheduleInfo scheduleInfo = list.GetScheduleInfo(i);
                     if (scheduleInfo != null)
                     {
-                        if (DateTime.Compare(scheduleInfo.StartDateForAvailability, maxTime) == -1)
+                        if (DateTime.Compare(scheduleInfo.StartDateForAvailability, minTime) == -1)
                         {
                             // With the flag set, only records marked UseForAvailability count.
                             if ((pJustUsedForAvailability == false) ||
                                 (pJustUsedForAvailability && scheduleInfo.UseForAvailability))
                             {
-                                maxTime = scheduleInfo.StartDateForAvailability;
+                                minTime = scheduleInfo.StartDateForAvailability;
                                 result = scheduleInfo;
                             }
                         }
@@ -468,7 +461,7 @@ namespace BaseAlgorithm
             IJobScheduleInfo result = null;
             try
             {
-                DateTime maxTime = DateTime.MaxValue;
+                DateTime minTime = DateTime.MaxValue;
 
 
                 for (int i = 0; i < list.JobScheduleInfoCount; i++)
@@ -476,12 +469,12 @@ namespace BaseAlgorithm
                     IJobScheduleInfo scheduleInfo = list.GetScheduleInfo(i);
                     if (scheduleInfo != null)
                     {
-                        if ((scheduleInfo.MachineCode == machineCode) && (DateTime.Compare(scheduleInfo.StartDateForAvailability, maxTime) == -1))
+                        if ((scheduleInfo.MachineCode == machineCode) && (DateTime.Compare(scheduleInfo.StartDateForAvailability, minTime) == -1))
                         {
                             if ((pJustUsedForAvailability == false) ||
                                 (pJustUsedForAvailability && scheduleInfo.UseForAvailability))
                             {
-                                maxTime = scheduleInfo.StartDateForAvailability;
+                                minTime = scheduleInfo.StartDateForAvailability;
                                 result = scheduleInfo;
                             }
                         }
@@ -625,9 +618,9 @@ namespace BaseAlgorithm
         /// <summary>
         /// MessageBox.Show is modal, so the calling thread waits until the box is closed.
         /// </summary>
-        public static void ShowMessage(string p)
+        public static void ShowMessage(string pMessage)
         {
-            MessageBox.Show(p);
+            MessageBox.Show(pMessage);
         }
 
         public static string GetListKey(this IJob pJob)
@@ -832,17 +825,16 @@ namespace BaseAlgorithm
             {
                 IJob Job = JobOperation.GetJob();
 
-                double QuantityAsMilliSeconds;
-                double QuantityAsMilliSeconds2;
-                QuantityAsMilliSeconds = JobOperation.OperationQuantity;
+                double remainingRunTimeAsMilliSeconds;
+                double totalRunTimeAsMilliSeconds;
 
 
                 // This is the run time for the whole operation quantity in milliseconds. The copy
-                // in QuantityAsMilliSeconds2 keeps the total so quantity can be split across
+                // in totalRunTimeAsMilliSeconds keeps the total so quantity can be split across
                 // slots.
-                QuantityAsMilliSeconds = GetJobOperationRunTimeForQuantityAsMilliSeconds(Job, JobOperation, Machine, JobOperation.OperationQuantity);
+                remainingRunTimeAsMilliSeconds = GetJobOperationRunTimeForQuantityAsMilliSeconds(Job, JobOperation, Machine, JobOperation.OperationQuantity);
 
-                QuantityAsMilliSeconds2 = QuantityAsMilliSeconds;
+                totalRunTimeAsMilliSeconds = remainingRunTimeAsMilliSeconds;
 
 
                 IAvailableTimeList availableTimeList = Machine.AvailableTimes;
@@ -885,7 +877,7 @@ namespace BaseAlgorithm
 
 
 
-                    while (Utils.CompareValue(QuantityAsMilliSeconds, 0) == 1)
+                    while (Utils.CompareValue(remainingRunTimeAsMilliSeconds, 0) == 1)
                     {
                         IAvailableTime availableTime = availableTimeList.GetNextAvailableTimeAfterTime(StartDate);
                         if (availableTime != null)
@@ -893,22 +885,22 @@ namespace BaseAlgorithm
                             DateTime avaStartTime = availableTime.StartTime;
                             DateTime avaEndTime = availableTime.EndTime;
 
-                            if ((avaEndTime - avaStartTime).TotalMilliseconds > QuantityAsMilliSeconds)
+                            if ((avaEndTime - avaStartTime).TotalMilliseconds > remainingRunTimeAsMilliSeconds)
                             {
-                                avaEndTime = avaStartTime.AddMilliseconds(QuantityAsMilliSeconds);
-                                QuantityAsMilliSeconds = 0;
+                                avaEndTime = avaStartTime.AddMilliseconds(remainingRunTimeAsMilliSeconds);
+                                remainingRunTimeAsMilliSeconds = 0;
 
                             }
                             else
                             {
-                                QuantityAsMilliSeconds -= (avaEndTime - avaStartTime).TotalMilliseconds;
+                                remainingRunTimeAsMilliSeconds -= (avaEndTime - avaStartTime).TotalMilliseconds;
                             }
 
                             StartDate = avaEndTime;
 
                             // The record's quantity is proportional to the time used. Example: 30
                             // min of a 2 h run for 40 units gives 40 × 0.25 = 10.
-                            AddNewScheduleInfo(JobOperation, Machine.Code, ProdResourceSetNo, avaStartTime, avaEndTime, JobOperation.OperationQuantity * (avaEndTime - avaStartTime).TotalMilliseconds / QuantityAsMilliSeconds2, TScheduleInfoType.sitSchedule);
+                            AddNewScheduleInfo(JobOperation, Machine.Code, ProdResourceSetNo, avaStartTime, avaEndTime, JobOperation.OperationQuantity * (avaEndTime - avaStartTime).TotalMilliseconds / totalRunTimeAsMilliSeconds, TScheduleInfoType.sitSchedule);
                         }
                         else
                             break;
@@ -1224,13 +1216,13 @@ namespace BaseAlgorithm
         /// <param name="RequirementQuantityOrg"></param>
         /// <param name="PreRequirementItem"></param>
         /// <returns></returns>
-        private static double UsableFreeInventoryOnhandQuantity(double fRequirementQuantityOrg, IPreRequirement PreRequirementItem, string pOrderNumber, int pOrderControl)
+        private static double UsableFreeInventoryOnhandQuantity(double pRequirementQuantityOrg, IPreRequirement PreRequirementItem, string pOrderNumber, int pOrderControl)
         {
 
             // This is the free stock usable for this need: at most
             // UsableMaxInventoryOnhandQuantity, at most the part of the need not already reserved,
             // and never negative. Example: max 40, need 100, reserved 30 gives 40.
-            return Math.Max(0, Math.Min(PreRequirementItem.UsableMaxInventoryOnhandQuantity, fRequirementQuantityOrg - ReservedInventoryOnhandQuantity(PreRequirementItem.Product, pOrderNumber, pOrderControl)));
+            return Math.Max(0, Math.Min(PreRequirementItem.UsableMaxInventoryOnhandQuantity, pRequirementQuantityOrg - ReservedInventoryOnhandQuantity(PreRequirementItem.Product, pOrderNumber, pOrderControl)));
         }
 
         /// <summary>
@@ -1282,9 +1274,7 @@ namespace BaseAlgorithm
                             else
                             {
                                 // Aday iş emrinde düşülecek olanı düş
-                                double rqj = valToBeReduced;
-
-                                RequirementQuantity = RequirementQuantity - rqj;
+                                RequirementQuantity = RequirementQuantity - valToBeReduced;
 
                             }
 
@@ -1321,18 +1311,18 @@ namespace BaseAlgorithm
             // 2. Eldeki HAM miktarını düş.
             double requirementQuantity = requirementQuantityOrg;
 
-            double reservedReservedQuantity = ReservedInventoryOnhandQuantity(Product, pOrderNumber, pOrderControl);
+            double reservedQuantity = ReservedInventoryOnhandQuantity(Product, pOrderNumber, pOrderControl);
             // Reserved stock alone covers the need.
-            if (Utils.CompareValue(requirementQuantity, reservedReservedQuantity) < 1)
+            if (Utils.CompareValue(requirementQuantity, reservedQuantity) < 1)
             {
                 return true;
             }
 
             // Only positive reserved stock lowers the need. A negative value leaves the need as it
             // is.
-            if (Utils.CompareValue(reservedReservedQuantity, 0) == 1)
+            if (Utils.CompareValue(reservedQuantity, 0) == 1)
             {
-                requirementQuantity = requirementQuantityOrg - reservedReservedQuantity;
+                requirementQuantity = requirementQuantityOrg - reservedQuantity;
             }
 
 
@@ -1730,7 +1720,7 @@ namespace BaseAlgorithm
                             IProdResourcePair prodResourcePair = prodResourcePairList.GetProdResourcePair(k);
 
 
-                            if (CompareValue(minProdResourceRequiredCount, (double)prodResourcePair.RequiredProdResourceCount) == 1)
+                            if (CompareValue(minProdResourceRequiredCount, prodResourcePair.RequiredProdResourceCount) == 1)
                             {
                                 minProdResourceRequiredCount = prodResourcePair.RequiredProdResourceCount;
                                 minProdResourceSetNo = prodResourceSet.SetNo;
@@ -1923,7 +1913,7 @@ namespace BaseAlgorithm
             {
                 resultList = new List<CandidateUsageClass>();
                 CandidateUsageClass item;
-                List<string> resultMachines = new List<string>();
+                List<string> unknownMachineCodes = new List<string>();
 
                 IScheduledMachineCodeList scheduledMachineCodeList = activeJobOperation.GetScheduledMachineCodeList();
                 if (scheduledMachineCodeList != null && scheduledMachineCodeList.ScheduledMachineCodeCount > 0)
@@ -2003,16 +1993,16 @@ namespace BaseAlgorithm
                             // Machines that are scheduled but missing from MachineList cannot be
                             // cut into lots. Each gets one item below, and is listed once even if
                             // its code repeats.
-                            if (!resultMachines.Contains(machineCode))
+                            if (!unknownMachineCodes.Contains(machineCode))
                             {
-                                resultMachines.Add(machineCode);
+                                unknownMachineCodes.Add(machineCode);
                             }
                         }
                     }
 
                     if (list != null)
                     {
-                        foreach (string machineCode in resultMachines)
+                        foreach (string machineCode in unknownMachineCodes)
                         {
                             IJobScheduleInfo scheduleInfo = list.GetFirstScheduleInfoOnMachine(machineCode);
                             IJobScheduleInfo lastScheduleInfo = list.GetLastScheduleInfoOnMachine(machineCode);
@@ -2192,12 +2182,12 @@ namespace BaseAlgorithm
                     // For an oven, the time for one unit is one full batch run: RunTime ×
                     // ceiling(1 / batch size). FindRelatedJsiForOven uses it as the threshold for
                     // grouping fragments.
-                    double unitCycleTimeAsMilliseconds = Utils.GetJobOperationRunTimeForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, activeProduct, 1);
+                    double unitRunTimeAsMilliseconds = Utils.GetJobOperationRunTimeForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, activeProduct, 1);
 
 
-                    if (Utils.CompareValue(unitCycleTimeAsMilliseconds, 0) == 1)
+                    if (Utils.CompareValue(unitRunTimeAsMilliseconds, 0) == 1)
                     {
-                        Dictionary <int, List<int> > relatedJsiList = FindRelatedJsiForOven(list, activeJobOperation, activeJobOperationMachine, unitCycleTimeAsMilliseconds);
+                        Dictionary <int, List<int> > relatedJsiList = FindRelatedJsiForOven(list, activeJobOperation, activeJobOperationMachine, unitRunTimeAsMilliseconds);
 
                         List<int> targetSiIndex = new List<int>();
                         for (int jsiIndex = 0; jsiIndex < list.JobScheduleInfoCount; jsiIndex++)
@@ -2218,10 +2208,10 @@ namespace BaseAlgorithm
 
                         nextOpeOperationQuantity = 0;
                         DateTime temporaryStartTime = DateTime.MinValue;
-                        for (int targetIndex_ = 0; targetIndex_ < targetSiIndex.Count; targetIndex_++)
+                        for (int targetIndex = 0; targetIndex < targetSiIndex.Count; targetIndex++)
                         {
-                            var info_index = targetSiIndex.ElementAt(targetIndex_);
-                            IJobScheduleInfo info = list.GetScheduleInfo(info_index);
+                            var infoIndex = targetSiIndex.ElementAt(targetIndex);
+                            IJobScheduleInfo info = list.GetScheduleInfo(infoIndex);
 
                             if (info != null)
                             {
@@ -2233,13 +2223,13 @@ namespace BaseAlgorithm
                                 // quantity reaches the lot size and can end up larger than it.
                                 // Example: records of 40 each with a lot size of 100 give lots of
                                 // 120. The last target record closes whatever remains.
-                                if (Utils.CompareValue(nextOpeOperationQuantity, QuantityToNextOperationAsQuUnit1) > -1 || (targetIndex_ == targetSiIndex.Count - 1 && Utils.CompareValue(nextOpeOperationQuantity, 0) == 1))
+                                if (Utils.CompareValue(nextOpeOperationQuantity, QuantityToNextOperationAsQuUnit1) > -1 || (targetIndex == targetSiIndex.Count - 1 && Utils.CompareValue(nextOpeOperationQuantity, 0) == 1))
                                 {
                                     item = new CandidateUsageClass(activeJob, activeJobOperation, activeJobOperationMachine.Code, info.UsingProcessorCount);
                                     item.StartDate = temporaryStartTime;
-                                    if (relatedJsiList.ContainsKey(info_index))
+                                    if (relatedJsiList.ContainsKey(infoIndex))
                                     {
-                                        var slist = relatedJsiList[info_index];
+                                        var slist = relatedJsiList[infoIndex];
                                         if (slist.Count > 0)
                                         {
                                             // The lot ends at the last fragment of the batch, so
@@ -2305,12 +2295,12 @@ namespace BaseAlgorithm
 
                 if (Utils.CompareValue(QuantityToNextOperationAsQuUnit1, 0) == 1 && Utils.CompareValue(availableQuantityOfCandidateJob, QuantityToNextOperationAsQuUnit1) == 1)
                 {
-                    double unitCycleTimeAsMilliseconds = Utils.GetJobOperationRunTimeForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, activeProduct, 1);
+                    double unitRunTimeAsMilliseconds = Utils.GetJobOperationRunTimeForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, activeProduct, 1);
 
 
-                    if (Utils.CompareValue(unitCycleTimeAsMilliseconds, 0) == 1)
+                    if (Utils.CompareValue(unitRunTimeAsMilliseconds, 0) == 1)
                     {
-                        Dictionary<int, List<int>> relatedJsiList = FindRelatedJsiForOven(list, activeJobOperation, activeJobOperationMachine, unitCycleTimeAsMilliseconds);
+                        Dictionary<int, List<int>> relatedJsiList = FindRelatedJsiForOven(list, activeJobOperation, activeJobOperationMachine, unitRunTimeAsMilliseconds);
 
                         List<int> targetSiIndex = new List<int>();
                         for (int jsiIndex = 0; jsiIndex < list.JobScheduleInfoCount; jsiIndex++)
@@ -2329,10 +2319,10 @@ namespace BaseAlgorithm
 
                         nextOpeOperationQuantity = 0;
                         DateTime temporaryStartTime = DateTime.MinValue;
-                        for (int targetIndex_ = 0; targetIndex_ < targetSiIndex.Count; targetIndex_++)
+                        for (int targetIndex = 0; targetIndex < targetSiIndex.Count; targetIndex++)
                         {
-                            var info_index = targetSiIndex.ElementAt(targetIndex_);
-                            IJobScheduleInfo info = list.GetScheduleInfo(info_index);
+                            var infoIndex = targetSiIndex.ElementAt(targetIndex);
+                            IJobScheduleInfo info = list.GetScheduleInfo(infoIndex);
 
                             if (info != null)
                             {
@@ -2340,13 +2330,13 @@ namespace BaseAlgorithm
                                     temporaryStartTime = info.StartDate;
 
                                 nextOpeOperationQuantity += info.OperationQuantity;
-                                if (Utils.CompareValue(nextOpeOperationQuantity, QuantityToNextOperationAsQuUnit1) > -1 || (targetIndex_ == targetSiIndex.Count - 1 && Utils.CompareValue(nextOpeOperationQuantity, 0) == 1))
+                                if (Utils.CompareValue(nextOpeOperationQuantity, QuantityToNextOperationAsQuUnit1) > -1 || (targetIndex == targetSiIndex.Count - 1 && Utils.CompareValue(nextOpeOperationQuantity, 0) == 1))
                                 {
                                     item = new CandidateUsageClass(activeJob, activeJobOperation, activeJobOperationMachine.Code, info.UsingProcessorCount);
                                     item.StartDate = temporaryStartTime;
-                                    if (relatedJsiList.ContainsKey(info_index))
+                                    if (relatedJsiList.ContainsKey(infoIndex))
                                     {
-                                        var slist = relatedJsiList[info_index];
+                                        var slist = relatedJsiList[infoIndex];
                                         if (slist.Count > 0)
                                         {
                                             info = list.GetScheduleInfo(slist.Last());
@@ -2393,7 +2383,7 @@ namespace BaseAlgorithm
         /// An exact match needs the same machine, the same start, and a consumed quantity at least
         /// equal to the lot's quantity, so the whole lot is taken.
         /// </summary>
-        private static CandidateUsageClass find(List<CandidateUsageClass> cjuListResult, IConsumingJob consumingJob)
+        private static CandidateUsageClass FindExactConsumedLot(List<CandidateUsageClass> cjuListResult, IConsumingJob consumingJob)
         {
             return cjuListResult.FirstOrDefault(lvalue => consumingJob.MachineCode == lvalue.MachineCode && DateTime.Compare(consumingJob.StartDate, lvalue.StartDate) == 0 && Utils.CompareValue(consumingJob.Quantitiy, lvalue.Quantity) >= 0);
         }
@@ -2490,8 +2480,8 @@ namespace BaseAlgorithm
         {
             List<CandidateUsageClass> lotValueList = new List<CandidateUsageClass>();
 
-            bool lastMachineJugdler = true;
-            bool include_jugdler = true;
+            bool isFirstLotOnMachine = true;
+            bool isFirstLotOfRecord = true;
 
             double CycleTime;
             double RunTime;
@@ -2523,7 +2513,7 @@ namespace BaseAlgorithm
 
                             for (int ind = 0; ind < list.JobScheduleInfoCount; ind++)
                             {
-                                include_jugdler = true;
+                                isFirstLotOfRecord = true;
                                 IJobScheduleInfo tmp = list.GetScheduleInfo(ind);
                                 if (tmp != null && tmp.MachineCode == activeJobOperationMachine.Code && tmp.ScheduleInfoType == TScheduleInfoType.sitSchedule && !tmp.IsUAKRecord)
                                 {
@@ -2568,12 +2558,12 @@ namespace BaseAlgorithm
                                         item = new CandidateUsageClass(activeJob, activeJobOperation, activeJobOperationMachine.Code, tmp.UsingProcessorCount);
                                         item.StartDate = currentStartTime;
 
-                                        // lastMachineJugdler starts true and is cleared after the
+                                        // isFirstLotOnMachine starts true and is cleared after the
                                         // first lot, so the RunTime start-up only ever applies to
                                         // the very first lot on this machine.
-                                        if (lastMachineJugdler == true)
+                                        if (isFirstLotOnMachine == true)
                                         {
-                                            if (include_jugdler == true)
+                                            if (isFirstLotOfRecord == true)
                                             {
                                                 if (tmpNextOpeOperationQuantity >= 1)
                                                 {
@@ -2600,12 +2590,12 @@ namespace BaseAlgorithm
                                                 // measured from that record's start. Further lots
                                                 // from the same record chain on from the previous
                                                 // lot's end.
-                                                include_jugdler = false;
+                                                isFirstLotOfRecord = false;
                                             }
                                             else
                                                 item.EndDate = tmp.StartDate.AddMilliseconds(CycleTime * (QuantityToNextOperationAsQuUnit1 - tmpNextOpeOperationQuantity));
 
-                                            lastMachineJugdler = false;
+                                            isFirstLotOnMachine = false;
 
                                         }
                                         else
@@ -2764,7 +2754,7 @@ namespace BaseAlgorithm
             {
                 List<CandidateUsageClass> lotValueList = new List<CandidateUsageClass>();
 
-                bool include_jugdler;
+                bool isFirstLotOfRecord;
 
                 double nextOpeOperationQuantity = 0;
 
@@ -2792,7 +2782,7 @@ namespace BaseAlgorithm
 
                                 for (int i = 0; i < list.JobScheduleInfoCount; i++)
                                 {
-                                    include_jugdler = true;
+                                    isFirstLotOfRecord = true;
                                     IJobScheduleInfo tmp = list.GetScheduleInfo(i);
                                     if (tmp != null && tmp.MachineCode == activeJobOperationMachine.Code && tmp.ScheduleInfoType == TScheduleInfoType.sitSchedule && !tmp.IsUAKRecord)
                                     {
@@ -2827,7 +2817,7 @@ namespace BaseAlgorithm
                                         {
                                             item = new CandidateUsageClass(activeJob, activeJobOperation, activeJobOperationMachine.Code, tmp.UsingProcessorCount);
                                             item.StartDate = temporaryStartTime;
-                                            if (include_jugdler == true)
+                                            if (isFirstLotOfRecord == true)
                                             {
                                                 // For the first lot cut from a record, the carried
                                                 // quantity was already produced in earlier records,
@@ -2836,7 +2826,7 @@ namespace BaseAlgorithm
                                                 // 60000 ms gives an end 70 × 60000 = 4200000 ms
                                                 // after tmp.StartDate.
                                                 item.EndDate = tmp.StartDate.AddMilliseconds(unitRunTimeAsMilliseconds * (QuantityToNextOperationAsQuUnit1 - tmpNextOpeOperationQuantity));
-                                                include_jugdler = false;
+                                                isFirstLotOfRecord = false;
                                             }
                                             else
                                                 item.EndDate = item.StartDate.AddMilliseconds(unitRunTimeAsMilliseconds * (QuantityToNextOperationAsQuUnit1));
@@ -2960,7 +2950,7 @@ namespace BaseAlgorithm
                         if (consumingJob != null)
                         {
                             // eğer tam satıri bulduysa usablequantitylistten çıkartma ve döngüyü durdur.
-                            CandidateUsageClass lvalueRemoved = find(cjuListResult, consumingJob);
+                            CandidateUsageClass lvalueRemoved = FindExactConsumedLot(cjuListResult, consumingJob);
                             if (lvalueRemoved != null)
                             {
                                 cjuListResult.Remove(lvalueRemoved);
