@@ -160,35 +160,35 @@ namespace BaseAlgorithm
         public void SetQuantity(double RunTimeAsMilliSecond, double pQuantity)
         {
             if (RunTimeAsMilliSecond > 0)
-                Quantity = Math.Round((double)TotalSeconds * pQuantity / RunTimeAsMilliSecond * Utility.MSecsPerSec
+                Quantity = Math.Round(TotalSeconds * pQuantity / RunTimeAsMilliSecond * Utility.MSecsPerSec
                                         , Utility.floatingPointDecimal);
         }
 
         
         /// <summary>
         /// Quantity for a continuous flow. Outside the first part it is the slot length over the
-        /// cycle time, with no rounding. In the first part, the first remaing milliseconds run at
+        /// cycle time, with no rounding. In the first part, the first remaining milliseconds run at
         /// the unit run time and the rest at the cycle time, which yields pQuantity - 1 units per
-        /// cycle. With a 10000 ms slot, remaing 4000, unit time 2000, cycle 3000 and pQuantity 4:
+        /// cycle. With a 10000 ms slot, remaining 4000, unit time 2000, cycle 3000 and pQuantity 4:
         /// 4000 / 2000 + 6000 * 3 / 3000 = 2 + 6 = 8.
         /// </summary>
         public void SetQuantity2(
-            double CycleTimeTimeAsMilliSecond, double UnitQuantityRunTimeAsMilliSecond, double pQuantity,
-            bool forFirstPartOfContinuousFlag, double remaing)
+            double CycleTimeAsMilliSecond, double UnitQuantityRunTimeAsMilliSecond, double pQuantity,
+            bool forFirstPartOfContinuousFlag, double remaining)
         {
             if (!forFirstPartOfContinuousFlag)
             {
-                Quantity = TotalSeconds*pQuantity/CycleTimeTimeAsMilliSecond*Utility.MSecsPerSec;
+                Quantity = TotalSeconds*pQuantity/CycleTimeAsMilliSecond*Utility.MSecsPerSec;
                 return;
             }
             // The whole slot lies inside the remaining first-part time, so every unit uses the
             // unit run time.
-            if (TotalMilliSeconds <= remaing)
+            if (TotalMilliSeconds <= remaining)
             {
                 Quantity = TotalMilliSeconds/UnitQuantityRunTimeAsMilliSecond;
                 return;
             }
-            Quantity = remaing / UnitQuantityRunTimeAsMilliSecond + (TotalMilliSeconds - remaing) * (pQuantity - 1) / CycleTimeTimeAsMilliSecond; 
+            Quantity = remaining / UnitQuantityRunTimeAsMilliSecond + (TotalMilliSeconds - remaining) * (pQuantity - 1) / CycleTimeAsMilliSecond; 
         }
     }
 }

@@ -285,10 +285,10 @@ namespace BaseAlgorithm
                 if (fAlgorithmSortTypeList.Count > criterionIndex + 1)
                 {
                     criterionIndex = criterionIndex + 1;
-                    TAlgorithmSortType AlgorithmSortType = fAlgorithmSortType;
+                    TAlgorithmSortType lSavedSortType = fAlgorithmSortType;
                     fAlgorithmSortType = fAlgorithmSortTypeList.ElementAt(criterionIndex);
                     result = Compare(x, y);
-                    fAlgorithmSortType = AlgorithmSortType;
+                    fAlgorithmSortType = lSavedSortType;
                     criterionIndex = criterionIndex - 1;
                 }
                 else {

@@ -62,9 +62,9 @@ namespace BaseAlgorithm
             UsingProcessorCount = 1;
         }
 
-        public CandidateUsageClass(ICandidateDocument CanDocItem)
+        public CandidateUsageClass(ICandidateDocument pCandidateDocument)
         {
-            CandidateDocument = CanDocItem;
+            CandidateDocument = pCandidateDocument;
             CandidateType = TCandidateType.ctDocument;
             Used = false;
             UsedQuantity = 0;

@@ -46,19 +46,19 @@ namespace BaseAlgorithm
                 // instead of the machine time.
                 if (SampleMachine.Type == TMachineType.mtBoiler)
                 {
-                    machMinRequiredTime = FindNextAvailbleTimeForBoiler(availableTime, item);
+                    machMinRequiredTime = FindNextAvailableTimeForBoiler(availableTime, item);
                 }
                 item.MinStartTimeForMachineAvailablity.UpdateValue(machMinRequiredTime, true);
             }
         }
-        private DateTime FindNextAvailbleTimeForBoiler(DateTime pAvailableTime, OperationProdResourceMachineInfo pOprmi)
+        private DateTime FindNextAvailableTimeForBoiler(DateTime pAvailableTime, OperationProdResourceMachineInfo pOprmi)
         {
             // This picks the first window, in list order, that starts at or after the given time
             // and whose recorded operation has the same run time for one unit. Unless the machine
             // allows mixing, the product code and config code must match too. The candidate then
             // starts with that batch.
             var machMinDateBoiler = BoilerStartEndDateList.Where(x => x.StartDate >= pAvailableTime)
-                    .Where(x => (SampleMachine.WorkDifferentProductOnBoiler ? true : 
+                    .Where(x => (SampleMachine.WorkDifferentProductOnBoiler || 
                         (x.Oprmi.Job.Product.Code == pOprmi.Job.Product.Code && x.Oprmi.Job.Product.ConfigCode == pOprmi.Job.Product.ConfigCode)) && 
                         x.Oprmi.CalculateRunTimeAsMilliSecond(1d) == pOprmi.CalculateRunTimeAsMilliSecond(1d)).FirstOrDefault();
                     
@@ -83,15 +83,15 @@ namespace BaseAlgorithm
             }
         }
 
-        public Machine(IScheduleData PScheduleData, ScheduleDataModel.IMachine pMachine)
+        public Machine(IScheduleData pScheduleData, IMachine pMachine)
         {
-            ScheduleData = PScheduleData;
+            ScheduleData = pScheduleData;
             this.SampleMachine = pMachine;
             this.AvailableTimeList = pMachine.AvailableTimes;
             BoilerStartEndDateList = new List<BoilerStartEndDate>();
             this.code = pMachine.Code;
             
-            if (pMachine.Type == ScheduleDataModel.TMachineType.mtSubcontractor && pMachine.InfinityCapacity == false)
+            if (pMachine.Type == TMachineType.mtSubcontractor && pMachine.InfinityCapacity == false)
             {
                 // fAvailableTime is written directly because the candidate lists are created only
                 // below, so the setter's notification would walk a null list.
@@ -130,7 +130,7 @@ namespace BaseAlgorithm
                 foreach (OperationProdResourceMachineInfo oprmiToBeSimulSch in SimultaneouslyProductJobOperationList)
                 {
                     //Her oprmiToBeSimulSch itemi ScheduledOperationProdResourceMachineInfos listesine ekleneruyor, önemli
-                    AddToSchduedOprmiList(oprmiToBeSimulSch);
+                    AddToScheduledOprmiList(oprmiToBeSimulSch);
                     oprmiToBeSimulSch.Schedule(true);
                 }
             }
@@ -141,7 +141,7 @@ namespace BaseAlgorithm
             finally { Utility.ProfilerStop("ScheduleOperationProdResourceMachineInfoItem"); }
         }
 
-        private void AddToSchduedOprmiList(OperationProdResourceMachineInfo oprmi)
+        private void AddToScheduledOprmiList(OperationProdResourceMachineInfo oprmi)
         {
             ScheduledOperationProdResourceMachineInfos.Add(oprmi);
         }
@@ -160,7 +160,7 @@ namespace BaseAlgorithm
                 if (eprsl.ProdResourceSetCount > 0)
                 {
                     bool allProdResCountSufficient = true;
-                    bool operationAddedToUncShceduled = false;
+                    bool operationAddedToUnscheduled = false;
                     List<BaseAlgorithmException> TmpErrorList = new List<BaseAlgorithmException>();
                     //prpGroupOnly kuralı uygulandığında, o operasyonla eşleştirilmiş operasyonlar geriye çizelgeleme yapılırken encMachineOperationProdResourcePairList üzerinden Onefiti yapılıyordu,ancak
                     //bu eşdeğer operasyonların makinelerde de bu prpGroupOnly kuralı uygulandığında Onefit y'de tarih güncellendiği için ilgili makinenin
@@ -202,7 +202,7 @@ namespace BaseAlgorithm
                                                     //performans için repository'ler atanıyor
                                                     IProdResource encProdRes = encProdResourceList.GetProdResource(p);
                                                     double availableProdResCount = encProdRes.ProductionResourceInfo.AvailableProductionResourceCount;
-                                                    if (Utils.CompareValue( availableProdResCount, (double)encProdResourcePair.RequiredProdResourceCount) >= 0)
+                                                    if (Utils.CompareValue( availableProdResCount, encProdResourcePair.RequiredProdResourceCount) >= 0)
                                                     {
                                                         // Each resource appears once per available unit, so
                                                         // a combination can take the same resource more than
@@ -262,7 +262,7 @@ namespace BaseAlgorithm
                                     //oprmi listesini almak üzere üretim kaynaklarının kartezyeni alınıyor
                                     foreach (OperationProdResourceMachineInfo item in findAllProdResourceCartesians(allProdResCartesians, pJobItem, pOperationItem, activeJobOperationMachine, ScheduleData, StartTime, TmpErrorList))
                                     {
-                                        operationAddedToUncShceduled = true;
+                                        operationAddedToUnscheduled = true;
                                         OperationProdResourceMachineInfos.Add(item);
                                     }
                                 }
@@ -275,7 +275,7 @@ namespace BaseAlgorithm
                     }
                     // Shortage errors only come out when no set produced a candidate, and then
                     // only the first recorded error is thrown.
-                    if (!operationAddedToUncShceduled && TmpErrorList.Count > 0)
+                    if (!operationAddedToUnscheduled && TmpErrorList.Count > 0)
                     {
                         throw TmpErrorList.ElementAt(0);
                     }
@@ -333,26 +333,26 @@ namespace BaseAlgorithm
         //ornek: 1 set - 3 satir - [x,y,z] ve [a,b,c] ve [r,s,t] = (3 nck 1) * 3 satir
         //bunun altinda 2 set oldugunu varsayin. Buradaki 3lu sayilarin kac set oldugu ve kac satir oldugu onemli degil. Istenilen her seyi yapabiliriz.
         //Bu durumda caln biter ve 3 * 2 = 6 adet operasyon-makine-kaynak kartezyeni elde edilmis olur
-        public void PrepareCombinations(List<IProdResource> Listx, int recursiveCount, int index, double pLifetimeConsumption, int setPriority, int setNo, List<List<ProdResourceClass>> tmpCombinations)
+        public void PrepareCombinations(List<IProdResource> prodResList, int recursiveCount, int index, double pLifetimeConsumption, int setPriority, int setNo, List<List<ProdResourceClass>> tmpCombinations)
         {
             try
             {
                 Utility.ProfilerStart("PrepareCombinations", false);
                 // This builds every index-increasing choice of recursiveCount + 1 items from
-                // Listx, starting at index, which gives C(n, k) lists in all; for example, 3 items
+                // prodResList, starting at index, which gives C(n, k) lists in all; for example, 3 items
                 // choose 2 gives 3. The bound leaves enough items after i for the deeper levels.
-                // When Listx has too few items, nothing is added. Each list is filled
+                // When prodResList has too few items, nothing is added. Each list is filled
                 // deepest-first, so the item chosen at this level ends up last.
-                for (int i = index; i < Listx.Count - recursiveCount; i++)
+                for (int i = index; i < prodResList.Count - recursiveCount; i++)
                 {
-                    IProdResource encItem = Listx[i];
+                    IProdResource encItem = prodResList[i];
 
                     if (recursiveCount > 0)
                     {
                         List<List<ProdResourceClass>> stepCombinations = new List<List<ProdResourceClass>>();
                         // The child call fills its own new list, so each returned step belongs to
                         // exactly one combination before this level's item is appended.
-                        PrepareCombinations(Listx, recursiveCount - 1, i + 1, pLifetimeConsumption, setPriority, setNo, stepCombinations);
+                        PrepareCombinations(prodResList, recursiveCount - 1, i + 1, pLifetimeConsumption, setPriority, setNo, stepCombinations);
 
                         for (int n = 0; n < stepCombinations.Count; n++)
                         {
@@ -375,18 +375,18 @@ namespace BaseAlgorithm
             finally { Utility.ProfilerStop("PrepareCombinations"); }
         }
 
-        private void DistinctOfCombination(List<List<ProdResourceClass>> OpmiList)
+        private void DistinctOfCombination(List<List<ProdResourceClass>> combinations)
         {
             try
             {
                 Utility.ProfilerStart("DistinctOfCombination", false);
                 List<List<ProdResourceClass>> removedList = new List<List<ProdResourceClass>>();
-                for (int i = 0; i < OpmiList.Count; i++)
+                for (int i = 0; i < combinations.Count; i++)
                 {
-                    List<ProdResourceClass> item1 = OpmiList[i];
-                    for (int j = i + 1; j < OpmiList.Count; j++)
+                    List<ProdResourceClass> item1 = combinations[i];
+                    for (int j = i + 1; j < combinations.Count; j++)
                     {
-                        List<ProdResourceClass> item2 = OpmiList[j];
+                        List<ProdResourceClass> item2 = combinations[j];
                         // Two combinations count as duplicates when every (resource code, count)
                         // group of item1 also appears in item2. All combinations from one
                         // PrepareCombinations call have the same size, so this means the two lists
@@ -410,7 +410,7 @@ namespace BaseAlgorithm
                     // after index i are removed, so item1 stays at index i.
                     foreach (List<ProdResourceClass> rt in removedList)
                     {
-                        OpmiList.Remove(rt);
+                        combinations.Remove(rt);
                     }
                 }
             }
@@ -436,7 +436,7 @@ namespace BaseAlgorithm
         #endregion
 
         private List<OperationProdResourceMachineInfo> findAllProdResourceCartesians(
-            List<List<List<ProdResourceClass>>> ListOfList, Job pJobItem, Operation pOperationItem, IMachine Machine, IScheduleData ScheduleData, DateTime StartTime
+            List<List<List<ProdResourceClass>>> allProdResCartesians, Job pJobItem, Operation pOperationItem, IMachine Machine, IScheduleData ScheduleData, DateTime StartTime
             , List<BaseAlgorithmException> pTmpErrorList)
         {
             Utility.ProfilerStart("findAllProdResourceCartesians", false);
@@ -451,21 +451,21 @@ namespace BaseAlgorithm
                     // every pair. Example: pair 1 gives {A,A} and {A,B} and pair 2 gives {B}, so
                     // the candidates are A×2+B and A+B×2; the second is dropped if only one B is
                     // available.
-                    foreach (List<List<ProdResourceClass>> item in ListOfList)
+                    foreach (List<List<ProdResourceClass>> item in allProdResCartesians)
                     {
 
                         // The first pair seeds the candidates; a later round that keeps none
-                        // leaves none. An empty ListOfList returns an empty list.
-                        if (item == ListOfList[0])
+                        // leaves none. An empty allProdResCartesians returns an empty list.
+                        if (item == allProdResCartesians[0])
                         {
                             foreach (List<ProdResourceClass> tmpProdResList in item)
                             {
                                 OperationProdResourceMachineInfo newOpr = YeniOprmiOlustur(pJobItem, pOperationItem, new MachineClass(Machine, 1), ScheduleData, StartTime, this);
                                 foreach (ProdResourceClass pr in tmpProdResList)
                                 {
-                                    ProdResourceClass item2 = newOpr.ProdResourceItems.FirstOrDefault(x => x.ProdResourceCode == pr.ProdResourceCode);
-                                    if (item2 != null)
-                                        item2.SetRequiredProdResourceCount(item2.RequiredProdResourceCount + 1, true);
+                                    ProdResourceClass existingProdRes = newOpr.ProdResourceItems.FirstOrDefault(x => x.ProdResourceCode == pr.ProdResourceCode);
+                                    if (existingProdRes != null)
+                                        existingProdRes.SetRequiredProdResourceCount(existingProdRes.RequiredProdResourceCount + 1, true);
                                     else
                                         newOpr.AddToProdResourceItems(pr);
                                     //en kuçuk makina onceligi prodResourceSet icindeki onceliktir
@@ -483,37 +483,37 @@ namespace BaseAlgorithm
                             // The previous round is copied aside because currentOprmiList is
                             // rebuilt while that round is being walked.
                             newOprmiItemList.Clear();
-                            foreach (OperationProdResourceMachineInfo item3 in currentOprmiList)
+                            foreach (OperationProdResourceMachineInfo prevOpr in currentOprmiList)
                             {
-                                newOprmiItemList.Add(item3);
+                                newOprmiItemList.Add(prevOpr);
                             }
                             currentOprmiList.Clear();
-                            foreach (OperationProdResourceMachineInfo newOpr in newOprmiItemList)
+                            foreach (OperationProdResourceMachineInfo prevOpr in newOprmiItemList)
                             {
                                 foreach (List<ProdResourceClass> tmpProdResList in item)
                                 {
-                                    OperationProdResourceMachineInfo currnetOpr = YeniOprmiOlustur(pJobItem, pOperationItem, new MachineClass(Machine, 1), ScheduleData, StartTime, this);
+                                    OperationProdResourceMachineInfo currentOpr = YeniOprmiOlustur(pJobItem, pOperationItem, new MachineClass(Machine, 1), ScheduleData, StartTime, this);
 
-                                    foreach (ProdResourceClass ptp in newOpr.ProdResourceItems)
+                                    foreach (ProdResourceClass ptp in prevOpr.ProdResourceItems)
                                     {
-                                        currnetOpr.AddToProdResourceItems(ptp);
+                                        currentOpr.AddToProdResourceItems(ptp);
                                         //en kuçuk makina onceligi prodResourceSet icindeki onceliktir
-                                        currnetOpr.MachineItem.Priority = ptp.Priority;
+                                        currentOpr.MachineItem.Priority = ptp.Priority;
                                     }
                                     foreach (ProdResourceClass pr in tmpProdResList)
                                     {
-                                        ProdResourceClass item2 = currnetOpr.ProdResourceItems.FirstOrDefault(x => x.ProdResourceCode == pr.ProdResourceCode);
-                                        if (item2 != null)
-                                            item2.SetRequiredProdResourceCount(item2.RequiredProdResourceCount + 1, true);
+                                        ProdResourceClass existingProdRes = currentOpr.ProdResourceItems.FirstOrDefault(x => x.ProdResourceCode == pr.ProdResourceCode);
+                                        if (existingProdRes != null)
+                                            existingProdRes.SetRequiredProdResourceCount(existingProdRes.RequiredProdResourceCount + 1, true);
                                         else
-                                            currnetOpr.AddToProdResourceItems(pr);
+                                            currentOpr.AddToProdResourceItems(pr);
                                         //en kuçuk makina onceligi prodResourceSet icindeki job priority'dir diyoruz buna gore sirali gelcek data
-                                        currnetOpr.MachineItem.Priority = pr.Priority;
+                                        currentOpr.MachineItem.Priority = pr.Priority;
                                     }
                                     //hata tespitinde liste sizintisi olmamasi icin ekledim
-                                    if (CheckAvailableProductionResourceCount(currnetOpr, pTmpErrorList))
+                                    if (CheckAvailableProductionResourceCount(currentOpr, pTmpErrorList))
                                     {
-                                        currentOprmiList.Add(currnetOpr);
+                                        currentOprmiList.Add(currentOpr);
                                     }
                                 }
                             }
@@ -622,9 +622,9 @@ namespace BaseAlgorithm
                                     {
                                         foreach (ProdResourceClass pr in pOperationItem.fixMachineProdResourceItemList[tmpMachine.Code])
                                         {
-                                            ProdResourceClass item2 = item.ProdResourceItems.FirstOrDefault(x => x.ProdResourceCode == pr.ProdResourceCode);
-                                            if (item2 != null)
-                                                item2.SetRequiredProdResourceCount(item2.RequiredProdResourceCount + pr.RequiredProdResourceCount, true);
+                                            ProdResourceClass existingProdRes = item.ProdResourceItems.FirstOrDefault(x => x.ProdResourceCode == pr.ProdResourceCode);
+                                            if (existingProdRes != null)
+                                                existingProdRes.SetRequiredProdResourceCount(existingProdRes.RequiredProdResourceCount + pr.RequiredProdResourceCount, true);
                                             else
                                             {
                                                 // A newly added fixed resource takes its lifetime
@@ -689,29 +689,29 @@ namespace BaseAlgorithm
             {
                 for (int i = 0; i < eprsl.ProdResourceSetCount; i++)
                 {
-                    IProdResourceSet epro = eprsl.GetProdResourceSet(i);
-                    if (epro != null)
+                    IProdResourceSet encProdResourceSet = eprsl.GetProdResourceSet(i);
+                    if (encProdResourceSet != null)
                     {
-                        IProdResourcePairList epr = epro.ProdResourcePairList;
-                        if (epr != null)
+                        IProdResourcePairList encProdResourcePairList = encProdResourceSet.ProdResourcePairList;
+                        if (encProdResourcePairList != null)
                         {
-                            for (int k = 0; k < epr.ProdResourcePairCount; k++)
+                            for (int k = 0; k < encProdResourcePairList.ProdResourcePairCount; k++)
                             {
-                                IProdResourcePair ep = epr.GetProdResourcePair(k);
-                                if (ep != null)
+                                IProdResourcePair encProdResourcePair = encProdResourcePairList.GetProdResourcePair(k);
+                                if (encProdResourcePair != null)
                                 {
-                                    IProdResourceList pl = ep.ProdResourceList;
-                                    if (pl != null)
+                                    IProdResourceList encProdResourceList = encProdResourcePair.ProdResourceList;
+                                    if (encProdResourceList != null)
                                     {
-                                        if (pl.ProdResourceCount > 0)
+                                        if (encProdResourceList.ProdResourceCount > 0)
                                         {
-                                            for (int l = 0; l < pl.ProdResourceCount; l++)
+                                            for (int l = 0; l < encProdResourceList.ProdResourceCount; l++)
                                             {
-                                                IProdResource encProdRes = pl.GetProdResource(l);
+                                                IProdResource encProdRes = encProdResourceList.GetProdResource(l);
                                                 if (encProdRes.ProductionResourceInfo.Code == pr.ProdResourceCode)
                                                 {
-                                                    pr.LifetimeConsumption = ep.LifetimeConsumption;
-                                                    pr.SetNo = epro.SetNo;
+                                                    pr.LifetimeConsumption = encProdResourcePair.LifetimeConsumption;
+                                                    pr.SetNo = encProdResourceSet.SetNo;
                                                     return;
                                                 }
                                             }
@@ -747,15 +747,14 @@ namespace BaseAlgorithm
             try
             {
                 Utility.ProfilerStart("UpdateMachineAvailableTimeAfterSchedule", false);
-                IAvailableTimeList AVT = AvailableTimeList;
-                if (AVT != null)
+                if (AvailableTimeList != null)
                 {
                     IAvailableTime machMin = null;
                     try
                     {
                         // Lookup failures are wrapped twice: once here with the machine code and
                         // time, and again by the outer handler.
-                        machMin = AVT.GetNextAvailableTimeAfterTime(ControlTime);
+                        machMin = AvailableTimeList.GetNextAvailableTimeAfterTime(ControlTime);
                     }
                     catch (Exception ex)
                     {
@@ -811,13 +810,13 @@ namespace BaseAlgorithm
                 // it was created with, which is used for later matching.
                 if (SampleMachine.Type == TMachineType.mtBoiler)
                 {
-                    foreach (var tmpMc in pOprmi.MyList)
+                    foreach (var scheduleInfo in pOprmi.MyList)
                     {
-                        BoilerStartEndDate mc = BoilerStartEndDateList.FirstOrDefault(x => x.StartDate == tmpMc.StartDate && x.EndDate == tmpMc.EndDate);
-                        if (mc != null)
-                            mc.Counter = mc.Counter + 1;
+                        BoilerStartEndDate boilerWindow = BoilerStartEndDateList.FirstOrDefault(x => x.StartDate == scheduleInfo.StartDate && x.EndDate == scheduleInfo.EndDate);
+                        if (boilerWindow != null)
+                            boilerWindow.Counter = boilerWindow.Counter + 1;
                         else
-                            BoilerStartEndDateList.Add(new BoilerStartEndDate(tmpMc.StartDate, tmpMc.EndDate, pOprmi));
+                            BoilerStartEndDateList.Add(new BoilerStartEndDate(scheduleInfo.StartDate, scheduleInfo.EndDate, pOprmi));
                     }
                 }
             }
@@ -834,17 +833,17 @@ namespace BaseAlgorithm
             {
                 if (SampleMachine.Type == TMachineType.mtBoiler)
                 {
-                    foreach (var tmpMc in pOprmi.MyList)
+                    foreach (var scheduleInfo in pOprmi.MyList)
                     {
-                        BoilerStartEndDate mc = BoilerStartEndDateList.FirstOrDefault(x => x.StartDate == tmpMc.StartDate && x.EndDate == tmpMc.EndDate);
-                        if (mc != null)
+                        BoilerStartEndDate boilerWindow = BoilerStartEndDateList.FirstOrDefault(x => x.StartDate == scheduleInfo.StartDate && x.EndDate == scheduleInfo.EndDate);
+                        if (boilerWindow != null)
                         {
-                            mc.Counter = mc.Counter - 1;
+                            boilerWindow.Counter = boilerWindow.Counter - 1;
                             // A window is dropped once its counter reaches zero. Windows not in
                             // the list are ignored.
-                            if (mc.Counter == 0)
+                            if (boilerWindow.Counter == 0)
                             {
-                                BoilerStartEndDateList.Remove(mc);
+                                BoilerStartEndDateList.Remove(boilerWindow);
                             }
                         }
                     }
@@ -858,7 +857,7 @@ namespace BaseAlgorithm
 
         /// <summary>
         /// This list is created in the constructor. Its order is insertion order, which
-        /// FindNextAvailbleTimeForBoiler relies on.
+        /// FindNextAvailableTimeForBoiler relies on.
         /// </summary>
         public List<BoilerStartEndDate> BoilerStartEndDateList;
         #endregion
