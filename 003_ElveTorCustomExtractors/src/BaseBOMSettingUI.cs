@@ -244,7 +244,7 @@ namespace ElveTor.CustomExtractors
             foreach (ILBOMSettingOption lSo in pSecenekler)
             {
                 LBOMSettingOptionPanel lPanel = new LBOMSettingOptionPanel(lSo);
-                lPanel.AddSettiongOption(lSo);
+                lPanel.AddSettingOption(lSo);
                 lPanel.Dock = DockStyle.Top;
                 lSayfa.Controls.Add(lPanel);
                 // Bringing each new row to the front stacks the rows top to bottom in list order.

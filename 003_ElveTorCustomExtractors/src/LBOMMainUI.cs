@@ -30,7 +30,7 @@ namespace ElveTor.CustomExtractors
             get
             {
                 if (fInstance == null)
-                    fInstance = Activator.CreateInstance(typeof(LBOMMainUI)) as LBOMMainUI;
+                    fInstance = new LBOMMainUI();
 
                 return fInstance;
             }
@@ -82,7 +82,7 @@ namespace ElveTor.CustomExtractors
                 if (settingOption.ShowOnMainScreen)
                 {
                     CustomControls.LBOMSettingOptionPanel pnlSettingOption = new CustomControls.LBOMSettingOptionPanel(settingOption);
-                    pnlSettingOption.AddSettiongOption(settingOption);
+                    pnlSettingOption.AddSettingOption(settingOption);
                     pnlSettingOption.Dock = DockStyle.Top;
 
                     pnlMove.Controls.Add(pnlSettingOption);
@@ -292,11 +292,11 @@ namespace ElveTor.CustomExtractors
                 {
                     if (getFileExt(swModel) == ".SLDASM")
                     {
-                        SolidWorks.Interop.sldworks.AssemblyDoc swAssel;
-                        swAssel = (SolidWorks.Interop.sldworks.AssemblyDoc)swModel;
+                        SolidWorks.Interop.sldworks.AssemblyDoc swAssembly;
+                        swAssembly = (SolidWorks.Interop.sldworks.AssemblyDoc)swModel;
                         // Lightweight components are resolved before the feature tree is read, so
                         // the traversal sees fully loaded components.
-                        swAssel.ResolveAllLightWeightComponents(false);
+                        swAssembly.ResolveAllLightWeightComponents(false);
                     }
 
                     SolidWorks.Interop.sldworks.FeatureManager swFeatureManager = swModel.FeatureManager;
@@ -339,7 +339,7 @@ namespace ElveTor.CustomExtractors
         private void agacOlustur(ModelDoc2 swModel, string TepeMam, Models.LBOMProduct nm, string ConfigName,
             List<Interfaces.ILBOMSettingOption> pMainSettingOptionList, List<Interfaces.ILBOMSettingOption> pCustomPropertyMatchSettingOptionList,
             string pCustomPropertyNameStokKodu, string pCustomPropertyNameStokAdi, string pCustomPropertyNameYapKod,
-            string fCustomPropertyValueSldWOlcBr, string fCustomPropertyValueNetsisOlcBr, string pCustomPropertyNameBilAciklama)
+            string pCustomPropertyNameSldWOlcBr, string pCustomPropertyNameERPOlcBr, string pCustomPropertyNameBilAciklama)
         {
             try
             {
@@ -352,7 +352,7 @@ namespace ElveTor.CustomExtractors
                 if ((getFileExt(swModel) == ".SLDASM") || ((Utils.LBOMMainUIUtils.HammaddeYarimamDonus) && (getFileExt(swModel) == ".SLDPRT") && (nm.BilesenListesi.Count == 1)))
                 {
                     InternalAddNodes(tepeMamOlustur(TepeMam, swModel, true, ConfigName, pMainSettingOptionList, pCustomPropertyMatchSettingOptionList,
-                                                            pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi, pCustomPropertyNameYapKod, fCustomPropertyValueSldWOlcBr, fCustomPropertyValueNetsisOlcBr, pCustomPropertyNameBilAciklama), nm);
+                                                            pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi, pCustomPropertyNameYapKod, pCustomPropertyNameSldWOlcBr, pCustomPropertyNameERPOlcBr, pCustomPropertyNameBilAciklama), nm);
                     twNodes.ExpandAll();
                 }
                 else
@@ -364,7 +364,7 @@ namespace ElveTor.CustomExtractors
                         TepeMam = nm.BilesenListesi[0].StokKodu;
 
                     tepeMamOlustur(TepeMam, swModel, false, ConfigName, pMainSettingOptionList, pCustomPropertyMatchSettingOptionList,
-                                                            pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi, pCustomPropertyNameYapKod, fCustomPropertyValueSldWOlcBr, fCustomPropertyValueNetsisOlcBr, pCustomPropertyNameBilAciklama);
+                                                            pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi, pCustomPropertyNameYapKod, pCustomPropertyNameSldWOlcBr, pCustomPropertyNameERPOlcBr, pCustomPropertyNameBilAciklama);
                 }
             }
             catch (Exception ex)
@@ -380,28 +380,28 @@ namespace ElveTor.CustomExtractors
 
         private TreeNode tepeMamOlustur(string TepeMam, ModelDoc2 swModel, bool Asm, string ConfigName,
             List<Interfaces.ILBOMSettingOption> pMainSettingOptionList, List<Interfaces.ILBOMSettingOption> pCustomPropertyMatchSettingOptionList,
-            string pCustomPropertyNameStokKodu, string pCustomPropertyNameStokAdi, string pCustomPropertyNameYapKod, string fCustomPropertyValueSldWOlcBr, string fCustomPropertyValueNetsisOlcBr, string pCustomPropertyNameBilAciklama)
+            string pCustomPropertyNameStokKodu, string pCustomPropertyNameStokAdi, string pCustomPropertyNameYapKod, string pCustomPropertyNameSldWOlcBr, string pCustomPropertyNameERPOlcBr, string pCustomPropertyNameBilAciklama)
         {
-            string tmp;
-            string tmp2;
-            string tmp3;
+            string lStokKodu;
+            string lStokAdi;
+            string lYapKod;
             Models.LBONSemiComponent nab;
 
-            nab = new Models.LBONSemiComponent(pMainSettingOptionList, pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi, pCustomPropertyNameYapKod, fCustomPropertyValueSldWOlcBr, fCustomPropertyValueNetsisOlcBr, pCustomPropertyNameBilAciklama);
+            nab = new Models.LBONSemiComponent(pMainSettingOptionList, pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi, pCustomPropertyNameYapKod, pCustomPropertyNameSldWOlcBr, pCustomPropertyNameERPOlcBr, pCustomPropertyNameBilAciklama);
 
             twNodes.ImageList = MainUIImageList;
 
-            tmp = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, Utils.LBOMUtils.GetOptionValue(pCustomPropertyMatchSettingOptionList, pCustomPropertyNameStokKodu));
-            tmp2 = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, Utils.LBOMUtils.GetOptionValue(pCustomPropertyMatchSettingOptionList, pCustomPropertyNameStokAdi));
-            tmp3 = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, Utils.LBOMUtils.GetOptionValue(pCustomPropertyMatchSettingOptionList, pCustomPropertyNameYapKod));
+            lStokKodu = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, Utils.LBOMUtils.GetOptionValue(pCustomPropertyMatchSettingOptionList, pCustomPropertyNameStokKodu));
+            lStokAdi = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, Utils.LBOMUtils.GetOptionValue(pCustomPropertyMatchSettingOptionList, pCustomPropertyNameStokAdi));
+            lYapKod = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, Utils.LBOMUtils.GetOptionValue(pCustomPropertyMatchSettingOptionList, pCustomPropertyNameYapKod));
 
             // A non-empty stock-code property overrides the given top item. An empty stock-name
             // property falls back to that code.
-            if (tmp != "")
-                TepeMam = tmp;
+            if (lStokKodu != "")
+                TepeMam = lStokKodu;
 
-            if (tmp2 == "")
-                tmp2 = TepeMam;
+            if (lStokAdi == "")
+                lStokAdi = TepeMam;
 
             TreeNode RootNode;
             if (Asm == true)
@@ -426,7 +426,7 @@ namespace ElveTor.CustomExtractors
             // The root is always one piece with unit index 0 on both sides.
             nab.Miktar = 1;
             nab.StokKodu = TepeMam;
-            nab.StokAdi = tmp2;
+            nab.StokAdi = lStokAdi;
             nab.NetsiseGonder = true;
             nab.OlcuBrSw = 0;
             nab.OlcuBrNet = 0;
@@ -437,7 +437,7 @@ namespace ElveTor.CustomExtractors
 
             nab.Adet = 1;
             nab.BilesenAciklamasi = "";
-            nab.YapKod = tmp3;
+            nab.YapKod = lYapKod;
             RootNode.Text = GetTreeNodeText(nab);
             RootNode.Tag = nab;
             return RootNode;
@@ -519,17 +519,17 @@ namespace ElveTor.CustomExtractors
             {
                 if (Utils.LBOMMainUIUtils.HammaddeYarimamDonus)
                 {
-                    string tmp = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, pCustomPropertyNameMalzemeKodu);
-                    if (tmp == "")
-                        tmp = Utils.LBOMMainUIUtils.getMaterialName(swModel, ConfigName);
+                    string lMalzeme = Utils.LBOMMainUIUtils.getCustomPropertiesValue(swModel, ConfigName, pCustomPropertyNameMalzemeKodu);
+                    if (lMalzeme == "")
+                        lMalzeme = Utils.LBOMMainUIUtils.getMaterialName(swModel, ConfigName);
 
-                    if (tmp != "")
+                    if (lMalzeme != "")
                     {
                         double vMass = Utils.LBOMMainUIUtils.GetComponentMass(swModel, Models.TMassType.mtMass);
                         double vVolume = Utils.LBOMMainUIUtils.GetComponentMass(swModel, Models.TMassType.mtVolume);
                         double vSurfaceArea = Utils.LBOMMainUIUtils.GetComponentMass(swModel, Models.TMassType.mtSurfaceArea);
 
-                        Models.LBONSemiComponent nab = Utils.LBOMMainUIUtils.createAraBilesen(tmp, tmp, 1, nm, 1, nm.ReceteID, 1, 0, 0, vMass, vVolume, vSurfaceArea, 1, "", "", pMainSettingOptionList, pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi,
+                        Models.LBONSemiComponent nab = Utils.LBOMMainUIUtils.createAraBilesen(lMalzeme, lMalzeme, 1, nm, 1, nm.ReceteID, 1, 0, 0, vMass, vVolume, vSurfaceArea, 1, "", "", pMainSettingOptionList, pCustomPropertyNameStokKodu, pCustomPropertyNameStokAdi,
                                                                                                 pCustomPropertyNameYapKod, pCustomPropertyNameSldWOlcBr, pCustomPropertyNameERPOlcBr, pCustomPropertyNameBilAciklama);
                         nm.BilesenListesi.Add(nab);
                     }
@@ -666,7 +666,7 @@ namespace ElveTor.CustomExtractors
             }
         }
 
-        private void olcuBrDegistir(Models.LBONSemiComponent tmpBilesen, int olcuBr, bool swOlcusu)
+        private void olcuBrDegistir(Models.LBONSemiComponent pBilesen, int olcuBr, bool swOlcusu)
         {
             try
             {
@@ -678,132 +678,132 @@ namespace ElveTor.CustomExtractors
                     case 0://Ölçü Birimi Adet
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 0;
-                            tmpBilesen.Miktar = tmpBilesen.Adet;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.OlcuBrSw = 0;
+                            pBilesen.Miktar = pBilesen.Adet;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 0;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 0;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 1:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 1;
+                            pBilesen.OlcuBrSw = 1;
                             // The factor is 1000; with BirimAgirlik 0.25 and Adet 4, Miktar
                             // becomes 1000.
-                            tmpBilesen.Miktar = tmpBilesen.BirimAgirlik * tmpBilesen.Adet * 1000;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.Miktar = pBilesen.BirimAgirlik * pBilesen.Adet * 1000;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 1;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 1;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 2:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 2;
-                            tmpBilesen.Miktar = tmpBilesen.BirimAgirlik * tmpBilesen.Adet;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.OlcuBrSw = 2;
+                            pBilesen.Miktar = pBilesen.BirimAgirlik * pBilesen.Adet;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 2;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 2;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 3:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 3;
+                            pBilesen.OlcuBrSw = 3;
                             // The factor is 1000000000; with BirimHacim 0.000002 and Adet 3,
                             // Miktar becomes 6000.
-                            tmpBilesen.Miktar = tmpBilesen.BirimHacim * tmpBilesen.Adet * 1000000000;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.Miktar = pBilesen.BirimHacim * pBilesen.Adet * 1000000000;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 3;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 3;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 4:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 4;
-                            tmpBilesen.Miktar = tmpBilesen.BirimHacim * tmpBilesen.Adet * 1000000;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.OlcuBrSw = 4;
+                            pBilesen.Miktar = pBilesen.BirimHacim * pBilesen.Adet * 1000000;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 4;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 4;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 5:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 5;
-                            tmpBilesen.Miktar = tmpBilesen.BirimHacim * tmpBilesen.Adet;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.OlcuBrSw = 5;
+                            pBilesen.Miktar = pBilesen.BirimHacim * pBilesen.Adet;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 5;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 5;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 6:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 6;
+                            pBilesen.OlcuBrSw = 6;
                             // The factor is 1000000; with BirimYuzeyAlani 0.5 and Adet 2, Miktar
                             // becomes 1000000.
-                            tmpBilesen.Miktar = tmpBilesen.BirimYuzeyAlani * tmpBilesen.Adet * 1000000;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.Miktar = pBilesen.BirimYuzeyAlani * pBilesen.Adet * 1000000;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 6;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 6;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 7:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 7;
-                            tmpBilesen.Miktar = tmpBilesen.BirimYuzeyAlani * tmpBilesen.Adet * 10000;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.OlcuBrSw = 7;
+                            pBilesen.Miktar = pBilesen.BirimYuzeyAlani * pBilesen.Adet * 10000;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 7;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 7;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
 
                     case 8:
                         if (swOlcusu)
                         {
-                            tmpBilesen.OlcuBrSw = 8;
-                            tmpBilesen.Miktar = tmpBilesen.BirimYuzeyAlani * tmpBilesen.Adet;
-                            tmpBilesen.MiktarSw = tmpBilesen.Miktar;
+                            pBilesen.OlcuBrSw = 8;
+                            pBilesen.Miktar = pBilesen.BirimYuzeyAlani * pBilesen.Adet;
+                            pBilesen.MiktarSw = pBilesen.Miktar;
                         }
                         else
                         {
-                            tmpBilesen.OlcuBrNet = 8;
-                            tmpBilesen.Miktar = NetsisMikCevir(tmpBilesen.MiktarSw, olcuBr, tmpBilesen.OlcuBr);
+                            pBilesen.OlcuBrNet = 8;
+                            pBilesen.Miktar = NetsisMikCevir(pBilesen.MiktarSw, olcuBr, pBilesen.OlcuBr);
                         }
                         break;
                 }
@@ -927,7 +927,7 @@ namespace ElveTor.CustomExtractors
                 EnableComponent(twNodes.SelectedNode, "H");
                 EnableParentNodes(twNodes.SelectedNode);
 
-                TreeNode childNode = new TreeNode();
+                TreeNode childNode;
                 foreach (TreeNode node in nodes)
                 {
                     DisableComponent(node);
@@ -958,7 +958,7 @@ namespace ElveTor.CustomExtractors
                 EnableComponent(twNodes.SelectedNode, "M");
                 EnableParentNodes(twNodes.SelectedNode);
 
-                TreeNode childNode = new TreeNode();
+                TreeNode childNode;
                 foreach (TreeNode node in nodes)
                 {
                     EnableComponent(node, "H");

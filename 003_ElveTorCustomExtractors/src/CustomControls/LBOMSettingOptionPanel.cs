@@ -31,7 +31,7 @@ namespace ElveTor.CustomExtractors.CustomControls
         /// <summary>
         /// Builds the caption and editor of the option.
         /// </summary>
-        public void AddSettiongOption(ILBOMSettingOption pSettingOption)
+        public void AddSettingOption(ILBOMSettingOption pSettingOption)
         {
             fSettingOption = pSettingOption;
             Name = pSettingOption.Name;

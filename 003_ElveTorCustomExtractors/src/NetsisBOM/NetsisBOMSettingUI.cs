@@ -28,7 +28,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
         /// <summary>
         /// Set only while UpdateMainUIComponentsValues copies node values into the options.
         /// </summary>
-        private bool fFromNodeSelectionChanced = false;
+        private bool fFromNodeSelectionChanged = false;
 
         /// <summary>
         /// The base class receives the same extractor. The typed reference is kept here for the
@@ -109,7 +109,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                 lSo = LBOMUtils.AddCheckBoxToSettingOptionList(fSettingOptionList, LBOMResourceHelper.GetString("NBESettingSectionsParameters"), "NBOMLogs", LBOMResourceHelper.GetString("NBESettingParameterLogs"), false);
                 lSo.SettingOptionType = TSettingOptionType.sotParameters;
                 // The log setting also shows or hides the log button as soon as it changes.
-                lSo.OnValueChanged += ChangeLogButtonVisiblity;
+                lSo.OnValueChanged += ChangeLogButtonVisibility;
 
             }
             catch (Exception E)
@@ -137,56 +137,55 @@ namespace ElveTor.CustomExtractors.NetsisBOM
             {
                 LBOMLogHelper.WriteLog("Bağlantı doğrulama işlemi başlıyor", false);
 
-                string pRestUrl = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMRestUrl", "http://localhost:7070");
+                string lRestUrl = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMRestUrl", "http://localhost:7070");
 
-                int pBranchCode = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMBrachCode", 0);
-                string pNetsisUser = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMNetsisUserName", "NETSIS");
-                string pNetsisPass = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMNetsisUserPassword", "");
+                int lBranchCode = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMBrachCode", 0);
+                string lNetsisUser = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMNetsisUserName", "NETSIS");
+                string lNetsisPass = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMNetsisUserPassword", "");
                 // Any stored value other than "MSSQL" maps to Oracle.
-                JTVTTipi pDbType = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBType", "MSSQL") == "MSSQL" ? JTVTTipi.vtMSSQL : JTVTTipi.vtOracle;
-                string pDbName = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBName", "");
-                string pDbUserPass = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBUserPassword", "");
-                string pDbUserName = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBUserName", "");
+                JTVTTipi lDbType = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBType", "MSSQL") == "MSSQL" ? JTVTTipi.vtMSSQL : JTVTTipi.vtOracle;
+                string lDbName = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBName", "");
+                string lDbUserPass = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBUserPassword", "");
+                string lDbUserName = LBOMUtils.GetOptionValue(fSettingOptionList, "NBOMDBUserName", "");
 
 
                 // The login is tried only when the URL, database name, database user, Netsis user
                 // and Netsis password are all non-empty. The database password and branch code are
                 // not checked, so an empty database password still reaches the login.
-                if ((pRestUrl != string.Empty) &&
-                (pDbName != string.Empty) &&
-                (pDbUserName != string.Empty) &&
-                (pNetsisUser != string.Empty) &&
-                (pNetsisPass != string.Empty
+                if ((lRestUrl != string.Empty) &&
+                (lDbName != string.Empty) &&
+                (lDbUserName != string.Empty) &&
+                (lNetsisUser != string.Empty) &&
+                (lNetsisPass != string.Empty
                 ))
                 {
                     oAuth2 lRestUtils = new oAuth2(
-                    pRestUrl,
+                    lRestUrl,
                     100,
                     false);
 
 
                     JLogin lSession = new JLogin();
 
-                    lSession.BranchCode = pBranchCode;
-                    lSession.NetsisUser = pNetsisUser;
-                    lSession.NetsisPassword = pNetsisPass;
-                    lSession.DbType = pDbType;
-                    lSession.DbName = pDbName;
-                    lSession.DbPassword = pDbUserPass;
-                    lSession.DbUser = pDbUserName;
+                    lSession.BranchCode = lBranchCode;
+                    lSession.NetsisUser = lNetsisUser;
+                    lSession.NetsisPassword = lNetsisPass;
+                    lSession.DbType = lDbType;
+                    lSession.DbName = lDbName;
+                    lSession.DbPassword = lDbUserPass;
+                    lSession.DbUser = lDbUserName;
 
-                    AuthResult ar = lRestUtils.Login(lSession);
+                    AuthResult lAuthResult = lRestUtils.Login(lSession);
 
                     // Validation succeeds only when the status is successful and AccessToken is
                     // not null. Only then is the logged-in client handed to the extractor through
                     // RefreshRest, so a failed check leaves the extractor's current client in
                     // place.
-                    if (ar.IsSuccessStatusCode)
+                    if (lAuthResult.IsSuccessStatusCode)
                     {
-                        var sAccessToken = lRestUtils.oAuth2loginResult.access_token;
-                        sAccessToken =  lRestUtils.AccessToken;
+                        var lAccessToken = lRestUtils.AccessToken;
 
-                        if (sAccessToken !=null)
+                        if (lAccessToken !=null)
                         {
                             //restfull bilgileri güncelleniyor
                             fNetsisBOMExtractorUI.RefreshRest(lRestUtils);
@@ -197,7 +196,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                     }
                     else
                     {
-                        LBOMLogHelper.WriteLog("Bağlantı doğrulama işlemi başarısız:", ar.error_description, false);
+                        LBOMLogHelper.WriteLog("Bağlantı doğrulama işlemi başarısız:", lAuthResult.error_description, false);
                         return false;
                     }
                 }
@@ -400,7 +399,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                     // copied into the options, so their OnLeave handlers cannot recalculate from
                     // half-updated values. The finally clears it even when copying throws, so the
                     // label is never left frozen.
-                    fFromNodeSelectionChanced = true;
+                    fFromNodeSelectionChanged = true;
 
                     // This must run before UpdateUIValues, because UpdateOlcuBrTitles reads
                     // pBilesen.OlcuBr when it reaches the NBOMNetsisOlcBr option.
@@ -411,7 +410,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                 }
                 finally
                 {
-                    fFromNodeSelectionChanced = false;
+                    fFromNodeSelectionChanged = false;
                 }
                 // These calls come after the flag is cleared because they are the only refresh of
                 // the quantity label for the new node. Both calls write the same label, so the
@@ -496,24 +495,22 @@ namespace ElveTor.CustomExtractors.NetsisBOM
         /// are 1. When a row is found but a factor does not parse, StrToDoubleOrDefault gives 0. A
         /// stock with no row therefore gets 1/1, and a bad value gets 0.
         /// </summary>
-        public override LBOMUnitOfMeas GetNetsisOlcuBrCs(string Stok_Kodu)
+        public override LBOMUnitOfMeas GetNetsisOlcuBrCs(string pStokKodu)
         {
             try
             {
-                LBOMLogHelper.WriteLog(Stok_Kodu + " stok kodunun ölçü birimleri bulunuyor", false);
+                LBOMLogHelper.WriteLog(pStokKodu + " stok kodunun ölçü birimleri bulunuyor", false);
 
-                const string DecFieldName = "pay_1";
-                const string Dec2FieldName = "payda_1";
-                const string Dec3FieldName = "pay2";
-                const string Dec4FieldName = "payda2";
-
-                var lParamList = new List<object>();
+                const string Pay1FieldName = "pay_1";
+                const string Payda1FieldName = "payda_1";
+                const string Pay2FieldName = "pay2";
+                const string Payda2FieldName = "payda2";
 
                 LBOMUnitOfMeas lOlcuBr = new LBOMUnitOfMeas();
                 List<JObject> lDataList;
 
-                lDataList = fNetsisBOMExtractorUI.ExecuteQuery("SELECT STOK_KODU, OLCU_BR1,OLCU_BR2,OLCU_BR3," + DecFieldName + "," + Dec2FieldName + "," + Dec3FieldName + "," + Dec4FieldName +
-                                           " FROM STSABIT WHERE STOK_KODU = " + LBOMUtils.Trnk(Stok_Kodu), false);
+                lDataList = fNetsisBOMExtractorUI.ExecuteQuery("SELECT STOK_KODU, OLCU_BR1,OLCU_BR2,OLCU_BR3," + Pay1FieldName + "," + Payda1FieldName + "," + Pay2FieldName + "," + Payda2FieldName +
+                                           " FROM STSABIT WHERE STOK_KODU = " + LBOMUtils.Trnk(pStokKodu), false);
 
 
                 if ((lDataList != null) && (lDataList.Count > 0))
@@ -525,10 +522,10 @@ namespace ElveTor.CustomExtractors.NetsisBOM
                     lOlcuBr.OlcuBr1 = lDataList[0].GetValue("OLCU_BR1").ToString();
                     lOlcuBr.OlcuBr2 = lDataList[0].GetValue("OLCU_BR2").ToString();
                     lOlcuBr.OlcuBr3 = lDataList[0].GetValue("OLCU_BR3").ToString();
-                    lOlcuBr.pay_1 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(DecFieldName).ToString(), 0);
-                    lOlcuBr.payda_1 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Dec2FieldName).ToString(), 0);
-                    lOlcuBr.pay2 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Dec3FieldName).ToString(), 0);
-                    lOlcuBr.payda2 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Dec4FieldName).ToString(), 0);
+                    lOlcuBr.pay_1 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Pay1FieldName).ToString(), 0);
+                    lOlcuBr.payda_1 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Payda1FieldName).ToString(), 0);
+                    lOlcuBr.pay2 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Pay2FieldName).ToString(), 0);
+                    lOlcuBr.payda2 = LBOMUtils.StrToDoubleOrDefault(lDataList[0].GetValue(Payda2FieldName).ToString(), 0);
                 }
                 else
                 {
@@ -545,12 +542,12 @@ namespace ElveTor.CustomExtractors.NetsisBOM
             }
             catch (Exception E)
             {
-                LBOMLogHelper.WriteLog(Stok_Kodu + " stok kodunun ölçü birimleri bulunması sırasında hata:", E.Message, false);
-                throw (new Exception(Stok_Kodu + " stok kodunun ölçü birimleri bulunması sırasında hata:" + Environment.NewLine + E.Message));
+                LBOMLogHelper.WriteLog(pStokKodu + " stok kodunun ölçü birimleri bulunması sırasında hata:", E.Message, false);
+                throw (new Exception(pStokKodu + " stok kodunun ölçü birimleri bulunması sırasında hata:" + Environment.NewLine + E.Message));
             }
             finally
             {
-                LBOMLogHelper.WriteLog(Stok_Kodu + " stok kodunun ölçü birimleri bulundu", false);
+                LBOMLogHelper.WriteLog(pStokKodu + " stok kodunun ölçü birimleri bulundu", false);
             }
         }
 
@@ -609,7 +606,7 @@ namespace ElveTor.CustomExtractors.NetsisBOM
         /// <summary>
         /// Same parsing rule as the raw material checkbox: only "True" or "False" is accepted.
         /// </summary>
-        private void ChangeLogButtonVisiblity(string pValue)
+        private void ChangeLogButtonVisibility(string pValue)
         {
             if (Boolean.Parse(pValue))
             {
@@ -743,12 +740,12 @@ namespace ElveTor.CustomExtractors.NetsisBOM
         /// <summary>
         /// Recomputes the quantity for the selected node in the unit chosen on the SolidWorks side
         /// (pForSw true) or the ERP side (false), and writes it into the NBOMNetsisAkMik label. It
-        /// does nothing while fFromNodeSelectionChanced is set. A missing or unset unit option
+        /// does nothing while fFromNodeSelectionChanged is set. A missing or unset unit option
         /// reads as 0, the first entry.
         /// </summary>
         private void UpdateQuantityLabel(bool pForSw)
         {
-            if (!fFromNodeSelectionChanced)
+            if (!fFromNodeSelectionChanged)
             {
                 int lOlcuBr = 0;
                 if (pForSw)

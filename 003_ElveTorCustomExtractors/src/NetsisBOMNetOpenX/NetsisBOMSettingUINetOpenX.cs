@@ -31,7 +31,7 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         /// <summary>
         /// While true, UpdateQuantityLabel returns without recomputing.
         /// </summary>
-        private bool fFromNodeSelectionChanced;
+        private bool fFromNodeSelectionChanged;
         private System.ComponentModel.IContainer components = null;
         
         public NetsisBOMSettingUINetOpenX(NetsisBOMExtractorUINetOpenX pExtractorUI):base(pExtractorUI)
@@ -55,12 +55,12 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                     "NBOMXConnectionPort",LBOMResourceHelper.GetString("NBESettingConnectionPort"),"9090", TValueType.vtString);
                 lSo.SettingOptionType = TSettingOptionType.sotGeneralSetting;
 
-                List<KeyValuePair<string, string>> lDbtoList = new List<KeyValuePair<string, string>>();
-                lDbtoList.Add(new KeyValuePair<string, string>("MSSQL", "MSSQL"));
-                lDbtoList.Add(new KeyValuePair<string, string>("ORACLE", "ORACLE"));
+                List<KeyValuePair<string, string>> lValueList = new List<KeyValuePair<string, string>>();
+                lValueList.Add(new KeyValuePair<string, string>("MSSQL", "MSSQL"));
+                lValueList.Add(new KeyValuePair<string, string>("ORACLE", "ORACLE"));
                 
                 lSo = LBOMUtils.AddComboBoxToSettingOptionList(this.fSettingOptionList, LBOMResourceHelper.GetString("NBESettingSectionsBasicSettings"),
-                    "NBOMXDBType", LBOMResourceHelper.GetString("NBESettingParamterDBType"), "MSSQL",  lDbtoList,false);
+                    "NBOMXDBType", LBOMResourceHelper.GetString("NBESettingParamterDBType"), "MSSQL",  lValueList,false);
                 lSo.SettingOptionType = TSettingOptionType.sotGeneralSetting;
 
                 lSo = LBOMUtils.AddTextEditToSettingOptionList(this.fSettingOptionList,LBOMResourceHelper.GetString("NBESettingSectionsBasicSettings"),
@@ -90,22 +90,22 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                 // and unchecking removes it.
                 lSo.OnValueChanged += this.AddOrDeleteRawAsSemiProductToMaterialCustomPropertyMatch;
 
-                lDbtoList = new List<KeyValuePair<string, string>>();
+                lValueList = new List<KeyValuePair<string, string>>();
                 // The stored value is the index string "0" to "2"; the visible text comes from
                 // resources.
-                lDbtoList.Add(new KeyValuePair<string, string>("0", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeTextStokKodu")));
-                lDbtoList.Add(new KeyValuePair<string, string>("1", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeTextStokAdi")));
-                lDbtoList.Add(new KeyValuePair<string, string>("2", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeTextStokKoduStokAdi")));
+                lValueList.Add(new KeyValuePair<string, string>("0", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeTextStokKodu")));
+                lValueList.Add(new KeyValuePair<string, string>("1", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeTextStokAdi")));
+                lValueList.Add(new KeyValuePair<string, string>("2", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeTextStokKoduStokAdi")));
 
                 lSo = LBOMUtils.AddComboBoxToSettingOptionList(this.fSettingOptionList,LBOMResourceHelper.GetString("NBESettingSectionsParameters"),
-                    "NBEXSettingParameterTreeNodeText", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeText"),"0",lDbtoList, false);
+                    "NBEXSettingParameterTreeNodeText", LBOMResourceHelper.GetString("NBESettingParameterTreeNodeText"),"0",lValueList, false);
                 lSo.SettingOptionType = TSettingOptionType.sotParameters;
 
                 lSo = LBOMUtils.AddCheckBoxToSettingOptionList(this.fSettingOptionList,LBOMResourceHelper.GetString("NBESettingSectionsParameters"),
                     "NBOMXLogs", LBOMResourceHelper.GetString("NBESettingParameterLogs"), false);
                 lSo.SettingOptionType = TSettingOptionType.sotParameters;
                 // The log check box drives the visibility of the log button.
-                lSo.OnValueChanged += this.ChangeLogButtonVisiblity;
+                lSo.OnValueChanged += this.ChangeLogButtonVisibility;
             }
             catch (Exception lEx)
             {
@@ -151,31 +151,31 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                     // call with the current values.
                     if (fNetsisBOMExtractorUI.BridgeProcess == null || fNetsisBOMExtractorUI.BridgeProcess.HasExited)
                     {
-                        ProcessStartInfo pi = new ProcessStartInfo();
-                        pi.CreateNoWindow = true;
+                        ProcessStartInfo lStartInfo = new ProcessStartInfo();
+                        lStartInfo.CreateNoWindow = true;
                         // Redirecting standard output requires UseShellExecute to be false, and
                         // that output is what tells when the bridge is ready.
-                        pi.UseShellExecute = false;
-                        pi.RedirectStandardOutput = true;
+                        lStartInfo.UseShellExecute = false;
+                        lStartInfo.RedirectStandardOutput = true;
                         // Values are passed by position and separated by single spaces: port,
                         // database type (0 or 1), database name, user name, password, branch code.
                         // The same values go to NetsiseBaglan below.
-                        pi.Arguments = lServisPort + " " + lDbType + " " + lDbName + " " + lNetsisUserName + " " + lNetsisUserPassword + " " + lBranchCode + " ";
+                        lStartInfo.Arguments = lServisPort + " " + lDbType + " " + lDbName + " " + lNetsisUserName + " " + lNetsisUserPassword + " " + lBranchCode + " ";
                         
-                        string sProjectDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);                        
+                        string lAssemblyDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);                        
                         // The bridge executable is looked up next to this assembly, not in the
                         // working directory.
-                        pi.FileName = Path.Combine(sProjectDirectory, LBOMConsts.NetOpenXBridgeFileName);
-                        fNetsisBOMExtractorUI.BridgeProcess = Process.Start(pi);
+                        lStartInfo.FileName = Path.Combine(lAssemblyDirectory, LBOMConsts.NetOpenXBridgeFileName);
+                        fNetsisBOMExtractorUI.BridgeProcess = Process.Start(lStartInfo);
 
-                        string lStrintLine;
+                        string lLine;
                         // Blocks until the bridge prints a line containing "Press" or closes its
                         // output, so the remoting calls below are not made before the bridge
                         // reaches that line. If the bridge exits first, ReadLine returns null and
                         // the loop ends.
-                        while ((lStrintLine = fNetsisBOMExtractorUI.BridgeProcess.StandardOutput.ReadLine()) != null)
+                        while ((lLine = fNetsisBOMExtractorUI.BridgeProcess.StandardOutput.ReadLine()) != null)
                         {
-                            if (lStrintLine.Contains("Press"))
+                            if (lLine.Contains("Press"))
                             {
                                 break;
                             }
@@ -265,36 +265,36 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
 
                 
 
-                List<KeyValuePair<string, string>> lDbtoList = new List<KeyValuePair<string, string>>();
-                lDbtoList.Add(new KeyValuePair<string, string>("0", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue0")));
-                lDbtoList.Add(new KeyValuePair<string, string>("1", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue1")));
-                lDbtoList.Add(new KeyValuePair<string, string>("2", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue2")));
-                lDbtoList.Add(new KeyValuePair<string, string>("3", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue3")));
-                lDbtoList.Add(new KeyValuePair<string, string>("4", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue4")));
-                lDbtoList.Add(new KeyValuePair<string, string>("5", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue5")));
-                lDbtoList.Add(new KeyValuePair<string, string>("6", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue6")));
-                lDbtoList.Add(new KeyValuePair<string, string>("7", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue7")));
-                lDbtoList.Add(new KeyValuePair<string, string>("8", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue8")));
+                List<KeyValuePair<string, string>> lValueList = new List<KeyValuePair<string, string>>();
+                lValueList.Add(new KeyValuePair<string, string>("0", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue0")));
+                lValueList.Add(new KeyValuePair<string, string>("1", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue1")));
+                lValueList.Add(new KeyValuePair<string, string>("2", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue2")));
+                lValueList.Add(new KeyValuePair<string, string>("3", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue3")));
+                lValueList.Add(new KeyValuePair<string, string>("4", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue4")));
+                lValueList.Add(new KeyValuePair<string, string>("5", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue5")));
+                lValueList.Add(new KeyValuePair<string, string>("6", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue6")));
+                lValueList.Add(new KeyValuePair<string, string>("7", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue7")));
+                lValueList.Add(new KeyValuePair<string, string>("8", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBrValue8")));
 
                 // Nine entries valued "0" to "8". The chosen value is passed as the CAD-side index
                 // to SelectedNodeOlcuBrDegistir. MustField keeps it in the main screen list even
                 // when unmatched.
                 lSo = LBOMUtils.AddComboBoxToSettingOptionList(this.fCandidateCustomPropertyMatchSettingOptionList,LBOMResourceHelper.GetString("NBEMainUISettingOpt"),
-                    "NBOMXSldWOlcBr", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBr"), "0", lDbtoList, false);
+                    "NBOMXSldWOlcBr", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchSldWOlcBr"), "0", lValueList, false);
                 lSo.SettingOptionType = TSettingOptionType.sotMainUISetting;
                 lSo.OnLeave += CbOlcuBrSwChanged;
                 lSo.MustField = true;
                 lSo.ShowOnCustomPropertiesMatchScreen = false;
 
-                lDbtoList = new List<KeyValuePair<string, string>>();
+                lValueList = new List<KeyValuePair<string, string>>();
                 // Exactly three entries, because UpdateOlcuBrTitles retitles indexes 0, 1 and 2
                 // with the stock's OlcuBr1, OlcuBr2 and OlcuBr3.
-                lDbtoList.Add(new KeyValuePair<string, string>("0", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBrValue0")));
-                lDbtoList.Add(new KeyValuePair<string, string>("1", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBrValue1")));
-                lDbtoList.Add(new KeyValuePair<string, string>("2", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBrValue2")));
+                lValueList.Add(new KeyValuePair<string, string>("0", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBrValue0")));
+                lValueList.Add(new KeyValuePair<string, string>("1", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBrValue1")));
+                lValueList.Add(new KeyValuePair<string, string>("2", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBrValue2")));
 
                 lSo = LBOMUtils.AddComboBoxToSettingOptionList(this.fCandidateCustomPropertyMatchSettingOptionList, LBOMResourceHelper.GetString("NBEMainUISettingOpt"),
-                    "NBOMXNetsisOlcBr", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBr"), "0", lDbtoList, false);
+                    "NBOMXNetsisOlcBr", LBOMResourceHelper.GetString("NBESettingSectionsCustomPropertiesMatchNetsisOlcBr"), "0", lValueList, false);
                 lSo.SettingOptionType = TSettingOptionType.sotMainUISetting;
                 lSo.OnLeave += CbOlcuBrNetsisChanged;
                 lSo.MustField = true;
@@ -375,12 +375,12 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                         }
                         // Title, editability and main screen visibility from the user's match
                         // override the candidate's values.
-                        ILBOMSettingOption lLCSo = fCustomPropertyMatchSettingOptionList.FirstOrDefault(x => x.Name == lSo.Name);
-                        if (lLCSo != null)
+                        ILBOMSettingOption lMatchedSo = fCustomPropertyMatchSettingOptionList.FirstOrDefault(x => x.Name == lSo.Name);
+                        if (lMatchedSo != null)
                         {
-                            lOp.Title = lLCSo.Title;
-                            lOp.Editable = lLCSo.Editable;
-                            lOp.ShowOnMainScreen = lLCSo.ShowOnMainScreen;
+                            lOp.Title = lMatchedSo.Title;
+                            lOp.Editable = lMatchedSo.Editable;
+                            lOp.ShowOnMainScreen = lMatchedSo.ShowOnMainScreen;
                         }
                         fMainUISettingOptionList.Add(lOp);
                     }
@@ -415,13 +415,13 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
                     // While set, UpdateQuantityLabel does nothing, so value changes made by
                     // UpdateUIValues do not recompute the quantity partway through. The finally
                     // block clears the flag even when loading fails.
-                    fFromNodeSelectionChanced = true;
+                    fFromNodeSelectionChanged = true;
                     pBilesen.OlcuBr = this.GetNetsisOlcuBrCs(pBilesen.StokKodu);
                     UpdateUIValues(pBilesen);
                 }
                 finally
                 {
-                    fFromNodeSelectionChanced = false;
+                    fFromNodeSelectionChanged = false;
                 }
                 // Both calls write the same label, so the text left on screen comes from the
                 // second, ERP-side call.
@@ -498,30 +498,29 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         /// names are empty and each ratio pair is 1/1. A ratio that is present but not numeric
         /// becomes 0 instead. Errors are rethrown with the stock code in the message.
         /// </summary>
-        public override LBOMUnitOfMeas GetNetsisOlcuBrCs(string Stok_Kodu)
+        public override LBOMUnitOfMeas GetNetsisOlcuBrCs(string pStokKodu)
         {
             try
             {
-                LBOMLogHelper.WriteLog(Stok_Kodu + " stok kodunun ölçü birimleri bulunuyor", false);
+                LBOMLogHelper.WriteLog(pStokKodu + " stok kodunun ölçü birimleri bulunuyor", false);
 
-                List<object> lParams = new List<object>();
                 LBOMUnitOfMeas lOlcuBr = new LBOMUnitOfMeas();
                 string lSql = "SELECT STOK_KODU, OLCU_BR1,OLCU_BR2,OLCU_BR3,pay_1,payda_1,pay2,payda2 FROM STSABIT" +
-                    " WHERE STOK_KODU = " + LBOMUtils.Trnk(Stok_Kodu);
+                    " WHERE STOK_KODU = " + LBOMUtils.Trnk(pStokKodu);
 
-                List<JObject> dt1 = fNetsisBOMExtractorUI.ExecuteQuery(lSql, false);
+                List<JObject> lDataList = fNetsisBOMExtractorUI.ExecuteQuery(lSql, false);
 
-                if (dt1 != null && dt1.Count > 0)
+                if (lDataList != null && lDataList.Count > 0)
                 {
 
-                    lOlcuBr.Stok_Kodu = LBOMUtils.GetStringValue(dt1[0].GetValue("STOK_KODU"));
-                    lOlcuBr.OlcuBr1 = LBOMUtils.GetStringValue(dt1[0].GetValue("OLCU_BR1"));
-                    lOlcuBr.OlcuBr2 = LBOMUtils.GetStringValue(dt1[0].GetValue("OLCU_BR2"));
-                    lOlcuBr.OlcuBr3 = LBOMUtils.GetStringValue(dt1[0].GetValue("OLCU_BR3"));
-                    lOlcuBr.pay_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAY_1", StringComparison.OrdinalIgnoreCase)), 0);
-                    lOlcuBr.payda_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAYDA_1", StringComparison.OrdinalIgnoreCase)), 0);
-                    lOlcuBr.pay2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAY2", StringComparison.OrdinalIgnoreCase)), 0);
-                    lOlcuBr.payda2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(dt1[0].GetValue("PAYDA2", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.Stok_Kodu = LBOMUtils.GetStringValue(lDataList[0].GetValue("STOK_KODU"));
+                    lOlcuBr.OlcuBr1 = LBOMUtils.GetStringValue(lDataList[0].GetValue("OLCU_BR1"));
+                    lOlcuBr.OlcuBr2 = LBOMUtils.GetStringValue(lDataList[0].GetValue("OLCU_BR2"));
+                    lOlcuBr.OlcuBr3 = LBOMUtils.GetStringValue(lDataList[0].GetValue("OLCU_BR3"));
+                    lOlcuBr.pay_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(lDataList[0].GetValue("PAY_1", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.payda_1 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(lDataList[0].GetValue("PAYDA_1", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.pay2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(lDataList[0].GetValue("PAY2", StringComparison.OrdinalIgnoreCase)), 0);
+                    lOlcuBr.payda2 = LBOMUtils.StrToDoubleOrDefault(LBOMUtils.GetStringValue(lDataList[0].GetValue("PAYDA2", StringComparison.OrdinalIgnoreCase)), 0);
                 }
                 else
                 {
@@ -539,12 +538,12 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
             }
             catch (Exception lEx)
             {
-                LBOMLogHelper.WriteLog(Stok_Kodu + " stok kodunun ölçü birimleri bulunması sırasında hata:", lEx.Message, false);
-                throw new Exception(Stok_Kodu + " stok kodunun ölçü birimleri bulunması sırasında hata:" + Environment.NewLine + lEx.Message);
+                LBOMLogHelper.WriteLog(pStokKodu + " stok kodunun ölçü birimleri bulunması sırasında hata:", lEx.Message, false);
+                throw new Exception(pStokKodu + " stok kodunun ölçü birimleri bulunması sırasında hata:" + Environment.NewLine + lEx.Message);
             }
             finally
             {
-                LBOMLogHelper.WriteLog(Stok_Kodu + " stok kodunun ölçü birimleri bulundu", false);
+                LBOMLogHelper.WriteLog(pStokKodu + " stok kodunun ölçü birimleri bulundu", false);
             }
         }
 
@@ -601,7 +600,7 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
             }
         }
 
-        private void ChangeLogButtonVisiblity(string pValue)
+        private void ChangeLogButtonVisibility(string pValue)
         {
             // Same bool.Parse rule as for the raw material option.
             if (bool.Parse(pValue))
@@ -721,7 +720,7 @@ namespace ElveTor.CustomExtractors.NetsisBOMNetOpenX
         /// </summary>
         private void UpdateQuantityLabel(bool pForSw)
         {
-            if (!fFromNodeSelectionChanced)
+            if (!fFromNodeSelectionChanged)
             {
                 int lInd = 0;
                 if (pForSw)
